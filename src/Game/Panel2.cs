@@ -1,0 +1,48 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Game
+{
+	/* Basic message popup */
+	public abstract class Panel2 : IPopup
+	{
+		private MenuLabel name;
+		protected Rectangle frame;
+
+		private bool _closed;
+		public bool IsFinished()
+		{
+			bool result = _closed;
+			_closed = false;
+			return result;
+		}
+		protected void SetClosed(bool value)
+		{
+			_closed = value;
+		}
+		
+		public Panel2(MenuLabel name)
+		{
+			this.name = name;
+		}
+		
+		public virtual void Update()
+		{
+			if(InputManager.IsBackPressed() || InputManager.IsConfirmPressed(InputManager.Mouse().IsOver(frame)))
+			{
+				SetClosed(true);
+			}
+		}
+
+		protected void DrawFrame(SpriteBatch output)
+		{
+			Primitives.FillRectangle(output, frame, Palette.MessageFill, 3);
+			Primitives.DrawRectangle(output, frame, Palette.MessageOutline);
+		}
+
+		public virtual void Draw(SpriteBatch output)
+		{
+			DrawFrame(output);
+		}
+	}
+}

@@ -1,0 +1,102 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using App.Screens;
+
+namespace Game
+{
+	internal class SliderItem : MenuItem, IPopup
+	{
+		private Action onDrag;
+		private Percentage level
+		{
+			get;
+			set;
+		}
+
+		private ProgressBar bar;
+
+		private bool _closed;
+		public Percentage GetValue()
+		{
+			return level;
+		}
+		public bool IsFinished()
+		{
+			bool result = _closed;
+			_closed = false;
+			return result;
+		}
+		private void SetClosed(bool value)
+		{
+			_closed = value;
+		}
+		
+		public SliderItem(MenuLabel name, Action onToggle, Action onDrag)
+			: base(name, "", onToggle)
+		{
+			bar = new ProgressBar();
+			this.onDrag = onDrag;
+		}
+
+		public override void Press()
+		{
+			if(onPress != null)
+			{
+				onPress.Invoke();
+			}
+		}
+		
+		public void Update()
+		{
+			if(InputManager.Mouse().IsReleased(MouseButton.Left))
+			{
+				SetClosed(true);
+				return;
+			}
+			int newLevel = Math.Min(Math.Max(InputManager.Mouse().Position().X-MenuScreen.StartPosition.X-13 - 1, 0), 100);
+			if((int)level != newLevel)
+			{
+				level = (Percentage)newLevel;
+				if(onDrag != null)
+				{
+					onDrag.Invoke();
+				}
+			}
+		}
+
+		public void SetValue(int value)
+		{
+			level = (Percentage)value;
+		}
+
+		public override void Increment()
+		{
+			level = (Percentage)((int)level+10);
+			if(onDrag != null)
+			{
+				onDrag.Invoke();
+			}
+		}
+
+		public override void Decrement()
+		{
+			level = (Percentage)((int)level-10);
+			if(onDrag != null)
+			{
+				onDrag.Invoke();
+			}
+		}
+
+		public override bool DrawItem(ref string mediaName, int yOffset, bool mouseOn, SpriteBatch output)
+		{
+			bar.FillColor = mouseOn ? Palette.HighlightText : Palette.ButtonText;
+			bar.Draw(output, new Rectangle(MenuScreen.StartPosition.X+13, yOffset+1+4, 102, 22), level);
+			return true;
+		}
+
+		public void DrawBackground(SpriteBatch output)
+		{
+		}
+	}
+}
