@@ -4,7 +4,7 @@ namespace Game
   {
     SkyMenu = 0,
     SkyEndless = 1,
-    Lanranex = 2,
+    Denki = 2,
     Off = 3,
   }
 }

@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StyledFont = Game.FontSet;
 
 namespace Game
 {
@@ -41,7 +42,7 @@ namespace Game
 
         public static void LoadFonts()
         {
-            InputManager.Icons.Clear();
+            InputManager.Icons.Load();
             TextRenderer.Initialize(StyledFont.FontSize.Small, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Small", true));
             TextRenderer.Initialize(StyledFont.FontSize.Big, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Big", true));
             TextRenderer.Initialize(StyledFont.FontSize.Large, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Large", true));
@@ -329,12 +330,12 @@ namespace Game
             public IconSegment(string name)
             {
                 this.name = name;
-                this.Width = InputManager.Icons.GetWidth();
+                this.Width = InputManager.Icons.IconCount;
             }
 
             public override void Draw(SpriteBatch sprite, Vector2 position, ref int offset)
             {
-                sprite.DrawSprite(InputManager.Icons.From(InputManager.Mouse.Mapping(this.name)), position + new Vector2(offset, 0));
+                sprite.DrawSprite(InputManager.Icons.GetMouseIcon(InputManager.Mouse.ParseButton(this.name)), position + new Vector2(offset, 0));
                 offset += this.Width;
             }
         }
@@ -351,29 +352,29 @@ namespace Game
                 this.fontName = font;
                 this.Width = (int)TextRenderer.font[font].GetSpriteFont().MeasureString(name).X;
 
-                this.scale = (float)this.Width / InputManager.Icons.GetWidth();
+                this.scale = (float)this.Width / InputManager.Icons.IconCount;
 
                 this.stringOffset = 0;
                 if (this.scale < 0.5f)
                 {
                     this.stringOffset = (this.Width) % 2 != 0 ? 0 : 1;
-                    this.scale = 0.5f + ((float)this.stringOffset / InputManager.Icons.GetWidth());
-                    this.stringOffset += ((int)(((float)InputManager.Icons.GetWidth() / 2) - this.Width) / 2);
+                    this.scale = 0.5f + ((float)this.stringOffset / InputManager.Icons.IconCount);
+                    this.stringOffset += ((int)(((float)InputManager.Icons.IconCount / 2) - this.Width) / 2);
                 }
-                this.Width = (int)Math.Round(InputManager.Icons.GetWidth() * (this.scale + 1));
+                this.Width = (int)Math.Round(InputManager.Icons.IconCount * (this.scale + 1));
             }
 
             public override void Draw(SpriteBatch sprite, Vector2 position, ref int offset)
             {
                 position.X -= 16;
 
-                sprite.DrawSprite(InputManager.Icons.Start(), position + new Vector2(offset - (InputManager.Icons.GetWidth() / 2), 0));
-                offset += (InputManager.Icons.GetWidth() / 2);
-                sprite.Draw(InputManager.Icons.Middle(), position + new Vector2(offset, 0), null, Color.White, 0, Vector2.Zero, new Vector2(this.scale, 1), SpriteEffects.None, 0);
+                sprite.DrawSprite(InputManager.Icons.SpecialIconA, position + new Vector2(offset - (InputManager.Icons.IconCount / 2), 0));
+                offset += (InputManager.Icons.IconCount / 2);
+                sprite.Draw(InputManager.Icons.SpecialIconB, position + new Vector2(offset, 0), null, Color.White, 0, Vector2.Zero, new Vector2(this.scale, 1), SpriteEffects.None, 0);
                 sprite.DrawString(TextRenderer.font[this.fontName].GetSpriteFont(), this.name, position + new Vector2(offset + this.stringOffset, 1), Palette.MessageFill, 0, Vector2.Zero, Vector2.One, SpriteEffects.None, 1);
-                offset += (int)Math.Round((double)(this.scale * InputManager.Icons.GetWidth()));
-                sprite.DrawSprite(InputManager.Icons.End(), position + new Vector2(offset, 0));
-                offset += (InputManager.Icons.GetWidth() / 2);
+                offset += (int)Math.Round((double)(this.scale * InputManager.Icons.IconCount));
+                sprite.DrawSprite(InputManager.Icons.SpecialIconC, position + new Vector2(offset, 0));
+                offset += (InputManager.Icons.IconCount / 2);
             }
         }
 
@@ -382,12 +383,12 @@ namespace Game
             public ButtonSegment(string name)
             {
                 Enum.TryParse(name, out this.name);
-                this.Width = InputManager.Icons.GetWidth();
+                this.Width = InputManager.Icons.IconCount;
             }
 
             public override void Draw(SpriteBatch sprite, Vector2 position, ref int offset)
             {
-                sprite.DrawSprite(InputManager.Icons.From(this.name), position + new Vector2(offset, 0));
+                sprite.DrawSprite(InputManager.Icons.GetButtonIcon(this.name), position + new Vector2(offset, 0));
                 offset += this.Width;
             }
         }

@@ -8,25 +8,25 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Game
 {
-	class Door : Sprite
+	class Door : Villain
 	{
 		MovingEntity.Direction facing;
-		public MovingEntity.Direction Facing { get { return this.facing; } private set { this.facing = value; } }
+		public MovingEntity.Direction Facing() { return this.facing; }
 
 		Door partner;
 		public Door Partner { get { return this.partner; } private set { this.partner = value; } }
 
-		public bool IsAboveMidline { get { return position.Y < Level.Height / 2 * Tile.Size; } }
+		public bool IsAboveMidline() { return position.Y < Level.Height / 2 * Tile.Size; }
 		/// <summary>
 		/// The column is the door's left tile plus one minus the numeric Facing value.
 		/// </summary>
-		public int TileColumn { get { return (int)position.X / Tile.Size + (1 - (int)Facing); } }
-		public int TileRow { get { return (int)position.Y / Tile.Size; } }
+		public int TileColumn() { return (int)position.X / Tile.Size + (1 - (int)Facing()); }
+		public int TileRow() { return (int)position.Y / Tile.Size; }
 
 		public Door(int x, int y, bool left) : base(x, y)
 		{
 			// A left door faces right and a right door faces left.
-			this.Facing = left ? MovingEntity.Direction.Right : MovingEntity.Direction.Left;
+			this.facing = left ? MovingEntity.Direction.Right : MovingEntity.Direction.Left;
 
 			LoadTexture("Foreground/Booth/Mouth" + (left ? "Left" : "Right") + "Front");
 			// The hitbox is a third of a tile wide and two tiles tall, starting one tile down. It
@@ -38,7 +38,7 @@ namespace Game
 		public void LinkPartner(Door op)
 		{
 			  // ensure only matching directional pairs are ever set to face each other
-			if (op.Facing == this.Facing)
+			if (op.Facing() == this.Facing())
 				this.Partner = op;
 		}
 	}

@@ -41,21 +41,21 @@ namespace Game
             defaultBorder = false;
         }
 
-        public SpriteFont GetFont()
+        public SpriteFont GetSpriteFont()
         {
             return font;
         }
 
-        public int GetLineHeight()
+        public int GetSize()
         {
             return lineBreak;
         }
 
-        public int MeasureWidth(string text)
+        public int GetWidth(string text)
         {
             // The button placeholder character is measured as a space, so its width counts as one
             // space.
-            return (int)GetFont().MeasureString(text.Replace(TextRenderer.buttonChar, ' ')).X;
+            return (int)GetSpriteFont().MeasureString(text.Replace(TextRenderer.buttonChar, ' ')).X;
         }
     }
 }

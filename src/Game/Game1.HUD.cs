@@ -47,7 +47,7 @@ namespace Game
             for(int text = 0; text < scoreTexts.Count; text++)
             {
                 scoreTexts[text].Rise();
-                if (scoreTexts[text].IsAlive())
+                if (scoreTexts[text].IsAlive)
                 {
                     scoreTexts.RemoveAt(text--);
                 }
@@ -82,7 +82,7 @@ namespace Game
             // texture height.
             spriteBatch.DrawSprite(background, new Vector2(0, (int)WindowManager.Height - background.Height), SpriteEffects.None, null, null, 1f, 0);
 
-            if (!gameplayScreen.IsTwoPlayer())
+            if (!gameplayScreen.IsTwoPlayer)
             {
                 spriteBatch.DrawSprite(onePlayer, new Vector2(128, 433), SpriteEffects.None, null, null, 1f, 0);
             }
@@ -91,19 +91,19 @@ namespace Game
             PlayerIndex player = PlayerIndex.One;
             // In a versus level whose active player is Two, the first slot shows player Two
             // instead of player One.
-            if(gameplayScreen is VersusLevel && (gameplayScreen as VersusLevel).ActivePlayer == PlayerIndex.Two)
+            if(gameplayScreen is VersusLevel && (gameplayScreen as VersusLevel).ActivePlayer() == PlayerIndex.Two)
             {
                 player = PlayerIndex.Two;
             }
-            DrawIcon(spriteBatch, gameplayScreen.GetPlayer(player).IsScooby() ? scooby : shaggy, 60, gameplayScreen.GetPlayer(player).IsGrayedOut());
+            DrawIcon(spriteBatch, gameplayScreen.GetPlayer(player).IsHuman() ? scooby : shaggy, 60, gameplayScreen.GetPlayer(player).IsDead());
             TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(player).Lives, new Vector2(121, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
             // Score x is 647 in single player and 287 in two-player, where 647 goes to player
             // Two's score; all HUD numbers are right-aligned at their x.
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(player).Score, new Vector2(gameplayScreen.IsTwoPlayer() ? 287 : 647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(player).Score, new Vector2(gameplayScreen.IsTwoPlayer ? 287 : 647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
 
-            if(gameplayScreen.IsTwoPlayer())
+            if(gameplayScreen.IsTwoPlayer)
             {
-                DrawIcon(spriteBatch, gameplayScreen.GetPlayer(PlayerIndex.Two).IsScooby() ? scooby : shaggy, 422, gameplayScreen.GetPlayer(PlayerIndex.Two).IsGrayedOut());
+                DrawIcon(spriteBatch, gameplayScreen.GetPlayer(PlayerIndex.Two).IsHuman() ? scooby : shaggy, 422, gameplayScreen.GetPlayer(PlayerIndex.Two).IsDead());
                 TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(PlayerIndex.Two).Lives, new Vector2(479, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
                 TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(PlayerIndex.Two).Score, new Vector2(647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
             }

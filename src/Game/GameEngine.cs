@@ -125,6 +125,11 @@ namespace Game
             criticalError = true;
         }
 
+        public static void KillProcess()
+        {
+            Environment.Exit(1);
+        }
+
         protected override void UnloadContent()
         {
             // screen is null on the first SetScreen call, so nothing is unloaded then.
@@ -209,7 +214,7 @@ namespace Game
 
             // While the background load runs, or the current screen reports IsRunning, only the
             // loading screen updates and input devices are not polled.
-            if (screen.IsRunning() || isLoading)
+            if (screen.IsRunning || isLoading)
             {
                 loadingScreen.Update();
             }
@@ -219,7 +224,7 @@ namespace Game
                 InputManager.UpdateDevices();
                 // The cursor shows only when no gamepad is connected and the mouse reports itself
                 // visible.
-                IsMouseVisible = !InputManager.Gamepad().IsConnected() && InputManager.Mouse().IsVisible();
+                IsMouseVisible = !InputManager.Gamepad.GetCapabilities().IsConnected && InputManager.Mouse.Enabled;
             }
             SoundManager.Update();
         }
@@ -229,11 +234,11 @@ namespace Game
             // In fullscreen the scaled frame is centred. With a 1920-wide display and a scaled
             // width of 1600, x = 960 - 800 = 160. When windowed it draws at the origin.
             Vector2 position = SettingsManager.Fullscreen ? new Vector2(WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled((decimal)WindowManager.Width) / 2, WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled((decimal)WindowManager.Height) / 2) : Vector2.Zero;
-            if (screen.IsRunning() || isLoading)
+            if (screen.IsRunning || isLoading)
             {
                 // While the fade runs, it is drawn alone at the same offset in place of the
                 // loading screen.
-                if(!blackScreen.IsFading())
+                if(!blackScreen.IsFading)
                 {
                     loadingScreen.Draw();
 
@@ -256,7 +261,7 @@ namespace Game
                 // the sprite is drawn in white, untinted.
                 spriteBatch.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp, null, null, null, null);
                 //draw screen
-                spriteBatch.DrawSprite(screen, position, SpriteEffects.None, null, blackScreen.IsFading() ? blackScreen.Tint : Color.White, SettingsManager.Scale, 0);
+                spriteBatch.DrawSprite(screen, position, SpriteEffects.None, null, blackScreen.IsFading ? blackScreen.Tint : Color.White, SettingsManager.Scale, 0);
                 spriteBatch.End();
             }
         }

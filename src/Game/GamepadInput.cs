@@ -140,6 +140,11 @@ namespace Game
 			}
 			return false;
 		}
+		/// <summary>Gets the index of a move stick among the move choices.</summary>
+		public int GetGpIndex(GamepadButton stick)
+		{
+			return stick == GamepadButton.RS ? 1 : stick == GamepadButton.DPad ? 2 : 0;
+		}
 		public GamePadCapabilities GetCapabilities()
 		{
 			return GamePad.GetCapabilities(GamepadInput.gamepadIndex);

@@ -4,7 +4,7 @@ namespace Game
 {
   public interface IPopup
   {
-    bool IsFinished { get; }
+    bool IsFinished();
 
     void Update();
 

@@ -8,6 +8,7 @@ namespace Game {
 	using System.IO;
 
 	using App.Screens;
+	using GameObject = Villain;
 	
 	
 	internal class Level {
@@ -82,7 +83,7 @@ namespace Game {
             if (state.GetPlayer(PlayerIndex.Two).IsDead()) {
                 this.player2.Respawn();
             }
-            this.bell?.MeasureRope(this, state.RoundsLeft());
+            this.bell?.MeasureRope(this, state.RoundsLeft);
             this.enemySpawn = new Timer((Program.FPS * (RandomSource.NextIntInRange(15, 32) / 10f)), new Action(SpawnNext));
             this.spawnCounter = -1;
             if (this.enemyData.Count == 1) {
@@ -113,10 +114,10 @@ namespace Game {
                             else {
                                 switch (this.enemyData[0]) {
                                     case 1:
-                                        this.entities.Add(new EnemyTypeOne(door.TileColumn(), door.TileRow(), door.Facing()));
+                                        this.entities.Add(new Strongman(door.TileColumn(), door.TileRow(), door.Facing()));
                                         break;
                                     case 2:
-                                        this.entities.Add(new EnemyTypeTwo(door.TileColumn(), door.TileRow(), door.Facing()));
+                                        this.entities.Add(new Robot(door.TileColumn(), door.TileRow(), door.Facing()));
                                         break;
                                     case 3:
                                         this.entities.Add(new Clown(door.TileColumn(), door.TileRow(), door.Facing()));
@@ -162,8 +163,8 @@ namespace Game {
         }
 		
 		public Hero GetNearestPlayer(Vector2 position) {
-            float distance1 = (this.player1 == null || player1.IsDead()) ? nullDistance : Vector2.Distance(player1.Center(), position);
-            float distance2 = (this.player2 == null || player2.IsDead()) ? nullDistance : Vector2.Distance(player2.Center(), position);
+            float distance1 = (this.player1 == null || player1.IsDead) ? nullDistance : Vector2.Distance(player1.Center, position);
+            float distance2 = (this.player2 == null || player2.IsDead) ? nullDistance : Vector2.Distance(player2.Center, position);
             if ((distance1 != nullDistance) && (distance1 < distance2)) {
                 return this.player1;
             }
@@ -232,17 +233,17 @@ namespace Game {
         }
 		
 		public bool PlayersTouching() {
-            return (((this.player2 != null) && this.player1.CollidesWith(null, player2.Bounds())) && this.player2.CollidesWith(null, player1.Bounds()));
+            return (((this.player2 != null) && this.player1.CollidesWith(null, player2.Bounds)) && this.player2.CollidesWith(null, player1.Bounds));
         }
 		
 		public bool IsAheadOfOther(Hero hero) {
-            return ((hero == this.player1) && (player1.Center().X > player2.Center().X)) || ((hero == this.player2) && (player2.Center().X > player1.Center().X));
+            return ((hero == this.player1) && (player1.Center.X > player2.Center.X)) || ((hero == this.player2) && (player2.Center.X > player1.Center.X));
         }
 		
 		public Enemy FindOverlappingEnemy(Enemy enemy) {
             foreach (GameObject entity in this.entities) {
                 Enemy other = entity as Enemy;
-                if ((((other != null) && (enemy != other)) && other.CollidesWith(null, enemy.Bounds()))) {
+                if ((((other != null) && (enemy != other)) && other.CollidesWith(null, enemy.Bounds))) {
                     return other;
                 }
             }
@@ -264,7 +265,7 @@ namespace Game {
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
                 if ((enemy != null) && enemy.CollidesWith(null, area)) {
-                    int points = enemy.HandleKick(((MovingEntity.Direction)(((enemy.Bounds().X < area.X) ? -1 : 1))), player, true);
+                    int points = enemy.HandleKick(((MovingEntity.Direction)(((enemy.Bounds.X < area.X) ? -1 : 1))), player, true);
                     if ((points > 0)) {
                         enemy.Kill(player);
                         return (points * ((enemy is Burger) ? -1 : 1));
@@ -277,7 +278,7 @@ namespace Game {
 		public Enemy FindLiveEnemy(Rectangle area) {
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
-                if ((((enemy != null) && !enemy.IsDefeated()) && enemy.CollidesWith(null, area))) {
+                if ((((enemy != null) && !enemy.IsDefeated) && enemy.CollidesWith(null, area))) {
                     return enemy;
                 }
             }
@@ -286,7 +287,7 @@ namespace Game {
 		
 		public int? GetGhostX(Rectangle area) {
             if (this.ghost.CollidesWith(null, area)) {
-                return ((int)(this.ghost.Center().X));
+                return ((int)(this.ghost.Center.X));
             }
             return default(global::System.Nullable<int>);
         }
@@ -302,20 +303,20 @@ namespace Game {
 		
 		public void DrawEnemyMarkers(GameplayScreen screen) {
             PlayerIndex player = PlayerIndex.Four;
-            VersusLevel versus = screen.Session() as VersusLevel;
+            VersusLevel versus = screen.Session as VersusLevel;
             if (versus != null) {
                 player = versus.ActivePlayer();
             }
-            else if ((!screen.Session().IsTwoPlayer() || screen.Session().GetPlayer(PlayerIndex.Two).IsDead())) {
+            else if ((!screen.Session.IsTwoPlayer || screen.Session.GetPlayer(PlayerIndex.Two).IsDead())) {
                 player = PlayerIndex.One;
             }
-            else if (screen.Session().GetPlayer(PlayerIndex.One).IsDead()) {
+            else if (screen.Session.GetPlayer(PlayerIndex.One).IsDead()) {
                 player = PlayerIndex.Two;
             }
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
                 if ((enemy != null)) {
-                    screen.AwardPoints(new FloatingScore(enemy.HandleKick(MovingEntity.Direction.Left, player, false), (RenderPos + enemy.Center() + new Vector2(0, (-Tile.Size / 2))), 1), player);
+                    screen.AwardPoints(new FloatingScore(enemy.HandleKick(MovingEntity.Direction.Left, player, false), (RenderPos + enemy.Center + new Vector2(0, (-Tile.Size / 2))), 1), player);
                 }
             }
         }
@@ -324,13 +325,13 @@ namespace Game {
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
                 if ((enemy != null)) {
-                    enemy.HandleBump(screen, PlayerIndex.Four, ((int)(enemy.Center().X) - Tile.Size / 2));
+                    enemy.HandleBump(screen, PlayerIndex.Four, ((int)(enemy.Center.X) - Tile.Size / 2));
                 }
             }
         }
 		
 		public int GetBellRemaining() {
-            return (this.bell?.Strikes() ?? -1);
+            return (this.bell?.Strikes ?? -1);
         }
 		
 		public void CompleteLevel() {
@@ -358,7 +359,7 @@ namespace Game {
             int enemyCount = 0;
             for (int index = 0; (index < this.entities.Count); index = (index + 1)) {
                 this.entities[index].Update(screen);
-                if ((this.entities[index].IsRemoved() && (this.entities[index] == this.lastEnemy))) {
+                if ((this.entities[index].IsRemoved && (this.entities[index] == this.lastEnemy))) {
                     this.lastEnemy = null;
                     foreach (GameObject entity in this.entities) {
                         Enemy enemy = (entity as Enemy);
@@ -370,7 +371,7 @@ namespace Game {
                         screen.CompleteLevel();
                     }
                 }
-                if (this.entities[index].IsRemoved()) {
+                if (this.entities[index].IsRemoved) {
                     this.entities.RemoveAt((index--));
                 }
                 else if (this.entities[index] is Enemy) {
@@ -398,16 +399,16 @@ namespace Game {
         }
 		
 		public void DrawLevel(SpriteBatch batch) {
-            Primitives.DrawRectangle(batch, RenderPos, (new Vector2(Width, Height) * Tile.Size), Palette.Sky, 0f);
+            Primitives.DrawLineScaled(batch, RenderPos, (new Vector2(Width, Height) * Tile.Size), Palette.Sky, 0f);
             foreach (Tile tile in this.tiles) {
                 tile.Draw(batch);
             }
-            Primitives.DrawRectangle(batch, new Vector2(RenderPos.X, 0f), new Vector2((Width * Tile.Size), 13f), Palette.SkyLight, 0f);
-            Primitives.DrawRectangle(batch, new Vector2(RenderPos.X, 12f), new Vector2((Width * Tile.Size), 2f), Palette.SkyDark, 0f);
+            Primitives.DrawLineScaled(batch, new Vector2(RenderPos.X, 0f), new Vector2((Width * Tile.Size), 13f), Palette.SkyLight, 0f);
+            Primitives.DrawLineScaled(batch, new Vector2(RenderPos.X, 12f), new Vector2((Width * Tile.Size), 2f), Palette.SkyDark, 0f);
             this.bell?.Draw(batch);
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = (entity as Enemy);
-                if ((enemy == null || !enemy.IsDefeated())) {
+                if ((enemy == null || !enemy.IsDefeated)) {
                     entity.Draw(batch);
                 }
             }
@@ -419,7 +420,7 @@ namespace Game {
             }
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = (entity as Enemy);
-                if ((enemy != null) && enemy.IsDefeated()) {
+                if ((enemy != null) && enemy.IsDefeated) {
                     entity.Draw(batch);
                 }
             }
@@ -693,7 +694,7 @@ namespace Game {
                             }
                         }
                         else if (((((int)(kind)) == 0) 
-                                    || state.IsTwoPlayer())) {
+                                    || state.IsTwoPlayer)) {
                             if ((((int)(kind)) == 0)) {
                                 this.player1 = new PlayerOne(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsHuman());
                             }
@@ -748,11 +749,9 @@ namespace Game {
             this.timer = value;
         }
 
-        public override bool HasLost() {
-            return ((this.ActivePlayer() == PlayerIndex.One)
+        public override bool IsGameOver => ((this.ActivePlayer() == PlayerIndex.One)
                         && (this.GetPlayer(PlayerIndex.One).Lives <= 0)) || ((this.ActivePlayer() == PlayerIndex.Two)
                         && !(this.GetPlayer(PlayerIndex.Two).Lives > 0));
-        }
 
         public string ResultText() {
             if ((this.GetPlayer(PlayerIndex.One).Score != this.GetPlayer(PlayerIndex.Two).Score)) return (("Player " + (((this.GetPlayer(PlayerIndex.One).Score > this.GetPlayer(PlayerIndex.Two).Score) ? 1 : 2).ToString())) + " won");
@@ -770,7 +769,7 @@ namespace Game {
             this.Level = 1;
         }
 
-        public override bool IsPlayerOut(PlayerIndex player) {
+        public override bool IsPlayerEliminated(PlayerIndex player) {
             return ((this.ActivePlayer() == player)
                         && base.IsPlayerEliminated(player));
         }

@@ -47,7 +47,7 @@ namespace Game
             this.RoundsLeft = 3;
         }
 
-        public virtual bool IsPlayerEliminated(Microsoft.Xna.Framework.PlayerIndex player) => !GetPlayer(player).IsDead && !GetPlayer(player).IsLifeLost;
+        public virtual bool IsPlayerEliminated(Microsoft.Xna.Framework.PlayerIndex player) => !GetPlayer(player).IsDead() && !GetPlayer(player).IsLifeLost();
 
         public void CompleteLevel()
         {

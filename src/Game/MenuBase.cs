@@ -120,11 +120,11 @@ namespace Game {
         }
 
         public void SelectAtMouse () {
-            if (InputManager.Mouse().GetPosition().X > 0 && InputManager.Mouse().GetPosition().X < WindowManager.Width) {
+            if (InputManager.Mouse.Position.X > 0 && InputManager.Mouse.Position.X < WindowManager.Width) {
                 selected = -1;
                 for (int i = 0; i < items.Count; i++) {
-                    if (items[i].HasAction() && InputManager.Mouse().GetPosition().Y > MenuScreen.StartPosition.Y + (i * 33) + GetStartOffset()
-                                           && InputManager.Mouse().GetPosition().Y < MenuScreen.StartPosition.Y + ((i + 1) * 33) + GetStartOffset()) {
+                    if (items[i].HasAction() && InputManager.Mouse.Position.Y > MenuScreen.StartPosition.Y + (i * 33) + GetStartOffset()
+                                           && InputManager.Mouse.Position.Y < MenuScreen.StartPosition.Y + ((i + 1) * 33) + GetStartOffset()) {
                         selected = i;
                     }
                 }

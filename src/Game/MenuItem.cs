@@ -17,12 +17,12 @@ namespace Game
         private MenuLabel cursor;
         private string text;
 
-        public bool HasAction => onPress != null;
-        public MenuLabel Cursor { get => cursor; private set => cursor = value; }
+        public bool HasAction() => onPress != null;
+        public MenuLabel Cursor() => cursor;
 
         public MenuItem(MenuLabel cursor, string text, Action onPress = null)
         {
-            this.Cursor = cursor;
+            this.cursor = cursor;
             this.text = text;
             this.onPress = onPress;
         }
@@ -49,12 +49,12 @@ namespace Game
         {
             Rectangle bounds = new Rectangle(MenuScreen.StartPosition.X, y, MenuItem.Width, Height);
 
-            Primitives.DrawFilledRectangle(spriteBatch, bounds, selected ? pressed ? Palette.HighlightPressedFill : Palette.HighlightFill : Palette.ButtonFill, 3);
-            Primitives.DrawOutlinedRectangle(spriteBatch, bounds, selected ? pressed ? Palette.MessageOutline : Palette.HighlightOutline : Palette.MessageOutline);
+            Primitives.DrawThickFrame(spriteBatch, bounds, selected ? pressed ? Palette.HighlightPressedFill : Palette.HighlightFill : Palette.ButtonFill, 3);
+            Primitives.DrawBeveledFrame(spriteBatch, bounds, selected ? pressed ? Palette.MessageOutline : Palette.HighlightOutline : Palette.MessageOutline);
             String label = this.text;
             this.DrawValue(ref label, y, selected, spriteBatch);
             TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, label, new Vector2((MenuScreen.StartPosition.X + MenuItem.ShiftX), (y + MenuItem.ShiftY)), Alignment.TopLeft, selected ? pressed ? Palette.HighlightPressedText : Palette.HighlightText : Palette.ButtonText, null, null, null, null, 0);
-            if (this.Cursor != MenuLabel.None & selected)
+            if (this.Cursor() != MenuLabel.None & selected)
             {
                 SpriteBatchExtensions.DrawSprite(spriteBatch, cursorIcon, new Vector2((MenuScreen.StartPosition.X - cursorIcon.Width - 23), (y - 20)), SpriteEffects.None, null, null, 1f, 0f);
             }

@@ -7,8 +7,8 @@ MoveControlsMenu : MenuBase {
 
         public MoveControlsMenu (GameEngine engine, MenuScreen menu)
         : base(engine, menu){
-            AddItem(new ChoiceItem(MenuLabel.BtnMove1, "Player 1", new string[] { InputManager.Gamepad().GetButtonPrompt(GamepadButton.LS), InputManager.Gamepad().GetButtonPrompt(GamepadButton.RS), InputManager.Gamepad().GetButtonPrompt(GamepadButton.DPad) }, Move1Forward));
-            AddItem(new ChoiceItem(MenuLabel.BtnMove2, "Player 2", new string[] { InputManager.Gamepad().GetButtonPrompt(GamepadButton.LS), InputManager.Gamepad().GetButtonPrompt(GamepadButton.RS), InputManager.Gamepad().GetButtonPrompt(GamepadButton.DPad) }, Move2Forward));
+            AddItem(new ChoiceItem(MenuLabel.BtnMove1, "Player 1", new string[] { InputManager.Gamepad.GetButtonPrompt(GamepadButton.LS), InputManager.Gamepad.GetButtonPrompt(GamepadButton.RS), InputManager.Gamepad.GetButtonPrompt(GamepadButton.DPad) }, Move1Forward));
+            AddItem(new ChoiceItem(MenuLabel.BtnMove2, "Player 2", new string[] { InputManager.Gamepad.GetButtonPrompt(GamepadButton.LS), InputManager.Gamepad.GetButtonPrompt(GamepadButton.RS), InputManager.Gamepad.GetButtonPrompt(GamepadButton.DPad) }, Move2Forward));
             AddItem(new MenuItem(MenuLabel.Back, "Back", menu.RevertSettings));
             OpenScreen(MenuId.Controls);
         }
@@ -23,8 +23,8 @@ MoveControlsMenu : MenuBase {
         }
 
         private GamepadButton SelectedByte (MenuLabel k) {
-            if (GetItem<ChoiceItem>(k).SelectedItem() == InputManager.Gamepad().GetButtonPrompt(GamepadButton.RS)) { return GamepadButton.RS; }
-            if (GetItem<ChoiceItem>(k).SelectedItem() == InputManager.Gamepad().GetButtonPrompt(GamepadButton.DPad)) { return GamepadButton.DPad; }
+            if (GetItem<ChoiceItem>(k).SelectedItem == InputManager.Gamepad.GetButtonPrompt(GamepadButton.RS)) { return GamepadButton.RS; }
+            if (GetItem<ChoiceItem>(k).SelectedItem == InputManager.Gamepad.GetButtonPrompt(GamepadButton.DPad)) { return GamepadButton.DPad; }
             return GamepadButton.LS;
         }
 

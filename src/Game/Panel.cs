@@ -14,9 +14,9 @@ namespace Game
         {
             TextRenderer.SetLineSpacing(FontSet.FontSize.Small, 26);
 
-            Primitives.DrawFilledRectangle(spriteBatch, bounds, highlighted ? Palette.ButtonFill : Palette.MessageFill, 3);
+            Primitives.DrawThickFrame(spriteBatch, bounds, highlighted ? Palette.ButtonFill : Palette.MessageFill, 3);
 
-            Primitives.DrawOutlinedRectangle(spriteBatch, bounds, Palette.MessageOutline);
+            Primitives.DrawBeveledFrame(spriteBatch, bounds, Palette.MessageOutline);
         }
 
         protected void DrawFrame(SpriteBatch spriteBatch)

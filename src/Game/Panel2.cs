@@ -28,7 +28,7 @@ namespace Game
 		
 		public virtual void Update()
 		{
-			if(InputManager.IsBackPressed() || InputManager.IsConfirmPressed(InputManager.Mouse().IsOver(frame)))
+			if(InputManager.IsBackPressed() || InputManager.IsConfirmPressed(InputManager.Mouse.IsOver(frame)))
 			{
 				SetClosed(true);
 			}
@@ -36,8 +36,8 @@ namespace Game
 
 		protected void DrawFrame(SpriteBatch output)
 		{
-			Primitives.FillRectangle(output, frame, Palette.MessageFill, 3);
-			Primitives.DrawRectangle(output, frame, Palette.MessageOutline);
+			Primitives.DrawThickFrame(output, frame, Palette.MessageFill, 3);
+			Primitives.DrawBeveledFrame(output, frame, Palette.MessageOutline);
 		}
 
 		public virtual void Draw(SpriteBatch output)

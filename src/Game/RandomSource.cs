@@ -51,7 +51,7 @@ namespace Game {
         /// <param name="exclusiveMaximum">Upper boundary.</param>
         /// <returns>Random 32-bit integer from [inclusiveMinimum,exclusiveMaximum).</returns>
         public static int NextIntInRange (int inclusiveMinimum, int exclusiveMaximum) {
-            if (InputManager.Buttons().IsDeterministic()) {
+            if (InputManager.Buttons.IsHolding) {
                 return inclusiveMinimum;
             }
             lock (randomNumberGenerator) {
@@ -63,7 +63,7 @@ namespace Game {
         /// Gets a random boolean using the generating algorithm.
         /// </summary>
         public static bool NextBool () {
-            if (InputManager.Buttons().IsDeterministic()) {
+            if (InputManager.Buttons.IsHolding) {
                 return true;
             }
             lock (randomNumberGenerator) {

@@ -17,7 +17,7 @@ namespace Game
 
         public ScoreSummary(PlayerStats player, bool bonusStage, Texture2D humanHead, Texture2D otherHead)
         {
-            if (player.IsHuman)
+            if (player.IsHuman())
             {
                 this.head = humanHead;
             }
@@ -32,7 +32,7 @@ namespace Game
             }
             else
             {
-                this.bonus = (player.IsLifeLost ? 0 : 5000);
+                this.bonus = (player.IsLifeLost() ? 0 : 5000);
             }
             this.totalTarget = this.score + this.bonus;
             this.currentDigit = 1;

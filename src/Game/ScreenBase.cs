@@ -19,7 +19,7 @@ namespace Game
 
     protected virtual void LoadContent()
     {
-      engine.OnScreenLoaded();
+      engine.ClearBlackScreen();
       IsRunning = false;
     }
 

@@ -25,7 +25,7 @@ namespace Game {
     /// </summary>
     public void Draw(SpriteBatch aRenderer, Vector2 aLocation) {
       aRenderer.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp, null, null, null);
-      Primitives.FillRectangle(aRenderer, aLocation, new Vector2(SettingsManager.ToScaled(WindowManager.Width), SettingsManager.ToScaled(WindowManager.Height)), new Color(Color.Black, .2f), 0);
+      Primitives.DrawLineScaled(aRenderer, aLocation, new Vector2(SettingsManager.ToScaled(WindowManager.Width), SettingsManager.ToScaled(WindowManager.Height)), new Color(Color.Black, .2f), 0);
       aRenderer.End();
     }
 

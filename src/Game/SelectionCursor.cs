@@ -78,7 +78,7 @@ namespace Game {
                 spriteBatch.DrawSprite(texture, new Vector2(centerX - 33, 305), SpriteEffects.None, null, null, 1f, 0f);
                 if (blink) {
                     if (current != Vector2.Zero) {
-                        Primitives.DrawRectangle(spriteBatch, centerX + current.X, 305 + current.Y, 12, 12, Color.Red, 3);
+                        Primitives.DrawRectangleOutline(spriteBatch, new Vector2(centerX + current.X, 305 + current.Y), new Vector2(12, 12), Color.Red, 3);
                     }
                 }
             }

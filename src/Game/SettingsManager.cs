@@ -256,19 +256,19 @@ namespace Game {
     /// </summary>
     public static void ApplyWindow() {
       //---- Whether the window size changes
-      bool scaled = GameEngine.GetGraphics().PreferredBackBufferWidth != ToScaled(WindowManager.Width) || GameEngine.GetGraphics().PreferredBackBufferHeight != ToScaled(WindowManager.Height);
+      bool scaled = GameEngine.GetGraphicsManager().PreferredBackBufferWidth != ToScaled(WindowManager.Width) || GameEngine.GetGraphicsManager().PreferredBackBufferHeight != ToScaled(WindowManager.Height);
 
-      GameEngine.GetGraphics().PreferredBackBufferWidth =  Fullscreen ? WindowManager.SystemResolution.Width
+      GameEngine.GetGraphicsManager().PreferredBackBufferWidth =  Fullscreen ? WindowManager.SystemResolution.Width
                                                                      : ToScaled(WindowManager.Width);
-      GameEngine.GetGraphics().PreferredBackBufferHeight = Fullscreen ? WindowManager.SystemResolution.Height
+      GameEngine.GetGraphicsManager().PreferredBackBufferHeight = Fullscreen ? WindowManager.SystemResolution.Height
                                                                      : ToScaled(WindowManager.Height);
-      GameEngine.GetGraphics().IsFullScreen = Fullscreen;
-      GameEngine.GetGraphics().ApplyChanges();
+      GameEngine.GetGraphicsManager().IsFullScreen = Fullscreen;
+      GameEngine.GetGraphicsManager().ApplyChanges();
 
 
       //---- Borderless window
       WindowManager.SetBorderless(Fullscreen);
-      GameEngine.GetGraphics().ApplyChanges();
+      GameEngine.GetGraphicsManager().ApplyChanges();
 
       if (scaled && !Fullscreen) WindowManager.CenterWindow();
     }

@@ -39,7 +39,7 @@ namespace Game
 			this.onDrag = onDrag;
 		}
 
-		public override void Press()
+		public override void Activate()
 		{
 			if(onPress != null)
 			{
@@ -49,12 +49,12 @@ namespace Game
 		
 		public void Update()
 		{
-			if(InputManager.Mouse().IsReleased(MouseButton.Left))
+			if(InputManager.Mouse.IsButtonReleased(MouseButton.Left))
 			{
 				SetClosed(true);
 				return;
 			}
-			int newLevel = Math.Min(Math.Max(InputManager.Mouse().Position().X-MenuScreen.StartPosition.X-13 - 1, 0), 100);
+			int newLevel = Math.Min(Math.Max(InputManager.Mouse.Position.X-MenuScreen.StartPosition.X-13 - 1, 0), 100);
 			if((int)level != newLevel)
 			{
 				level = (Percentage)newLevel;
@@ -88,14 +88,14 @@ namespace Game
 			}
 		}
 
-		public override bool DrawItem(ref string mediaName, int yOffset, bool mouseOn, SpriteBatch output)
+		public override bool DrawValue(ref string mediaName, int yOffset, bool mouseOn, SpriteBatch output)
 		{
 			bar.FillColor = mouseOn ? Palette.HighlightText : Palette.ButtonText;
 			bar.Draw(output, new Rectangle(MenuScreen.StartPosition.X+13, yOffset+1+4, 102, 22), level);
 			return true;
 		}
 
-		public void DrawBackground(SpriteBatch output)
+		public void Draw(SpriteBatch output)
 		{
 		}
 	}

@@ -9,7 +9,7 @@ namespace Game {
         int tickCount;
         int interval;
 
-        public bool IsRunning () { return started; }
+        public bool IsRunning { get { return started; } }
         private void SetRunning (bool value) { started = value; }
 
         public Timer (int tick, Action ont = null) {
@@ -46,7 +46,7 @@ namespace Game {
         /// Update this blinker.
         /// </summary>
         public void Tick () {
-            if (IsRunning()) {
+            if (IsRunning) {
                 tickCount++;
                 if (tickCount == interval) {
                     if (onTick != null) {

@@ -64,12 +64,12 @@ namespace Game
                 rectangle.Height - 2
                 );
 
-            Primitives.Rectangle(spriteBatch, progressRectangle, FillColor);
-            Primitives.Outline(spriteBatch, rectangle, OutlineColor, 1);
+            Primitives.FillRectangle(spriteBatch, progressRectangle, FillColor);
+            Primitives.DrawRectangleBorder(spriteBatch, rectangle, OutlineColor, 1);
 
             if (ShowDivider)
             {
-                Primitives.Line(spriteBatch, progressRectangle.Right, rectangle.Y + 1, progressRectangle.Right, rectangle.Bottom - 1, Color.White, 1);
+                Primitives.DrawLine(spriteBatch, progressRectangle.Right, rectangle.Y + 1, progressRectangle.Right, rectangle.Bottom - 1, Color.White, 1);
             }
         }
     }
@@ -105,7 +105,7 @@ namespace Game
         {
             TextRenderer.DrawWrappedText(
                 spriteBatch,
-                StyledFont.FontSize.Small,
+                FontSet.FontSize.Small,
                 (multiplier > 1 ? multiplier.ToString()+"*" : "")+Value.ToString(),
                 position,
                 Alignment.MiddleCenter,
@@ -213,9 +213,12 @@ namespace Game
             return this.frames[index];
         }
 
-        public Texture2D CurrentFrame()
+        public Texture2D CurrentFrame
         {
-            return this.frames[(int)this.currentFrame];
+            get
+            {
+                return this.frames[(int)this.currentFrame];
+            }
         }
 
         public int FrameWidth

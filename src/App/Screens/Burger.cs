@@ -13,7 +13,7 @@ namespace App.Screens
 		public Burger(int x, int y, MovingEntity.Direction direction, string name = "Burger") : base(x, y, direction, name, 1.75f)
 		{
 			this.score = 500;
-			SetFrozen(true);
+			IsFrozen = true;
 			this.enemiesKilled = -1;
 		}
 
@@ -27,7 +27,7 @@ namespace App.Screens
 			}
 			else
 			{
-				bumped.Bounce(this, false, true);
+				bumped.Land(this, false, true);
 			}
 
 			// Always returns 0; any points come from the AwardPoints call.
@@ -52,7 +52,7 @@ namespace App.Screens
 			if (respawnTimer.IsRunning)
 				SetRemoved(true);
 
-			SetFrozen(true);
+			IsFrozen = true;
 		}
 	}
 }

@@ -53,12 +53,12 @@ namespace App.Screens
 
 		public override void Update()
 		{
-			if(closeDelay.IsRunning())
+			if(closeDelay.IsRunning)
 			{
 				closeDelay.Tick();
 				return;
 			}
-			if(InputManager.IsConfirmPressed(InputManager.Mouse().IsOver(frame)))
+			if(InputManager.IsConfirmPressed(InputManager.Mouse.IsOver(frame)))
 			{
 				if(!multi || confirm)
 				{
@@ -86,9 +86,9 @@ namespace App.Screens
 					characterToggle = false;
 					return;
 				}
-				if(InputManager.Mouse().HasMoved() && InputManager.Mouse().IsOver(frame))
+				if(InputManager.Mouse.HasMoved() && InputManager.Mouse.IsOver(frame))
 				{
-					characterToggle = InputManager.Mouse().Position().X < WindowManager.Center;
+					characterToggle = InputManager.Mouse.Position.X < WindowManager.Center;
 				}
 			}
 		}

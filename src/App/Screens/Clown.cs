@@ -22,7 +22,7 @@ namespace App.Screens
 			SetTimer();
 
 			// Starts in the fall state.
-			fall.Enter();
+			SetState(fall);
 		}
 
 		void SetTimer()

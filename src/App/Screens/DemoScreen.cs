@@ -5,7 +5,7 @@ namespace App.Screens {
   class DemoScreen : GameplayScreen {
     public DemoScreen(Game.GameEngine engine) : base(engine, 1, true, false) {
       this.Name = @"demo";
-      Game.InputManager.Buttons.Simulate();
+      Game.InputManager.Buttons.Refresh();
 
       this.timerDemo = new Game.Timer(Game.Program.FPS * 19, null);
       this.timerDemo.Start();
@@ -30,28 +30,28 @@ namespace App.Screens {
 
       this.timerDemo.Tick();
       if (!this.timerDemo.IsRunning || Game.InputManager.IsBackPressed() || Game.InputManager.IsHelpPressed())
-        { Game.InputManager.Buttons.EndSimulation(); this.engine.CloseScreen(); return; }
+        { Game.InputManager.Buttons.Release(); this.engine.ShowLoadingScreen(); return; }
       else if (!this.timerAction.IsRunning) {
         switch (this.action) {
-          case DemoStep.Start: Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Left);  this.Schedule(15);  break;
-          case DemoStep.Jump1: Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Up);    this.Schedule( 5);  break;
-          case DemoStep.Left1: Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Left);  this.Schedule(95);  break;
-          case DemoStep.Wait1: Game.InputManager.Buttons.ReleaseSimulated();                    this.Schedule(115); break;
-          case DemoStep.Bump:  Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Up);    this.Schedule( 5);  break;
-          case DemoStep.Wait2: Game.InputManager.Buttons.ReleaseSimulated();                    this.Schedule(40);  break;
-          case DemoStep.Right: Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Right); this.Schedule(25);  break;
-          case DemoStep.Jump2: Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Up);    this.Schedule(10);  break;
-          case DemoStep.Left2: Game.InputManager.Buttons.Simulate(Game.ControlAction.P1_Left);  this.Schedule(30);  break;
-          case DemoStep.End:   Game.InputManager.Buttons.ReleaseSimulated();                    this.Schedule(999); break;
+          case DemoStep.Start: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Left);  this.Schedule(15);  break;
+          case DemoStep.Jump1: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Up);    this.Schedule( 5);  break;
+          case DemoStep.Left1: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Left);  this.Schedule(95);  break;
+          case DemoStep.Wait1: Game.InputManager.Buttons.ResetButtons();                        this.Schedule(115); break;
+          case DemoStep.Bump:  Game.InputManager.Buttons.Press(Game.ControlAction.P1_Up);    this.Schedule( 5);  break;
+          case DemoStep.Wait2: Game.InputManager.Buttons.ResetButtons();                        this.Schedule(40);  break;
+          case DemoStep.Right: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Right); this.Schedule(25);  break;
+          case DemoStep.Jump2: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Up);    this.Schedule(10);  break;
+          case DemoStep.Left2: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Left);  this.Schedule(30);  break;
+          case DemoStep.End:   Game.InputManager.Buttons.ResetButtons();                        this.Schedule(999); break;
         }
       }
       else this.timerAction.Tick();
 
       base.Update();
-      Game.InputManager.Mouse.SetSuppressed(true);
+      Game.InputManager.Mouse.Enabled = false;
     }
 
-    protected override void Draw(SpriteBatch aRenderer) {
+    protected override void DrawPanel(SpriteBatch aRenderer) {
       Game.TextRenderer.DrawWrappedText(aRenderer, Game.FontSet.FontSize.Big,   @"DEMO",                  new Vector2(Game.WindowManager.Center, 16), Game.Alignment.TopCenter, null, null, null, null, null, 0);
       Game.TextRenderer.DrawWrappedText(aRenderer, Game.FontSet.FontSize.Small, @"Press BACK UP to exit", new Vector2(Game.WindowManager.Center, 40), Game.Alignment.TopCenter, null, null, null, null, null, 0);
     }

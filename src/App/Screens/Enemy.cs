@@ -562,8 +562,8 @@ namespace App.Screens
 					Door door = screen.LevelManagerAccess.FindReadySpawner(Bounds);
 					if (door != null)
 					{
-						exitPosition = new Point(door.Partner.TileColumn, door.Partner.TileRow);
-						exitDirection = door.Partner.Facing;
+						exitPosition = new Point(door.Partner.TileColumn(), door.Partner.TileRow());
+						exitDirection = door.Partner.Facing();
 
 						position = new Vector2(1000, 1000);
 						respawnTimer.Start();

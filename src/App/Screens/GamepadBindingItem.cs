@@ -22,13 +22,13 @@ namespace App.Screens
 
 		protected override bool ReadInput()
 		{
-			if(InputManager.Keyboard().IsKeyPressed(Keys.Escape) || InputManager.Mouse().IsRightClicked())
+			if(InputManager.Keyboard.IsKeyPressed(Keys.Escape) || InputManager.Mouse.IsButtonPressed(MouseButton.Right))
 			{
 				reading = false;
 			}
-			else if(InputManager.Gamepad().HasNewPress())
+			else if(InputManager.Gamepad.HasNewPress())
 			{
-				GamepadButton button = InputManager.Gamepad().GetPressedButton();
+				GamepadButton button = InputManager.Gamepad.GetPressedButton();
 				if(button == currentGamepadButton || (!SettingsManager.gamepad.ContainsValue(button) && !GamepadInput.IsMovementButton(button)))
 				{
 					if(button != GamepadButton.Back && button != GamepadButton.Start && button != GamepadButton.None)

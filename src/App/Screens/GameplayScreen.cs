@@ -73,16 +73,16 @@ namespace App.Screens
 
       if (Session.IsTwoPlayer)
       {
-        if (Session.GetPlayer(PlayerIndex.One).IsPlaying)
+        if (Session.GetPlayer(PlayerIndex.One).IsDead())
           description = "Player Two Get Ready";
         else
-        if (Session.GetPlayer(PlayerIndex.Two).IsPlaying)
+        if (Session.GetPlayer(PlayerIndex.Two).IsDead())
           description = "Player One Get Ready";
         else
           description = "Both players get ready";
       }
       else
-        description = (Session.GetPlayer(PlayerIndex.One).IsScooby ? "Scooby" : "Shaggy") + " says";
+        description = (Session.GetPlayer(PlayerIndex.One).IsHuman() ? "Scooby" : "Shaggy") + " says";
 
       if (Session.IsBonusLevel)
         panel = new MessageBox2(description,
@@ -197,7 +197,7 @@ namespace App.Screens
         else
           Session.AwardScore(score.Score, index);
 
-        SpriteManagerAccess.Boost(score);
+        SpriteManagerAccess.AddScoreText(score);
       }
     }
 
@@ -217,21 +217,21 @@ namespace App.Screens
       if (Session.IsGameOver)
       {
         if (!(Session is VersusLevel))
-          Session.GetPlayer(hero.PlayerIndex).DoSetup(true);
+          Session.GetPlayer(hero.PlayerIndex).LoseLife(true);
 
         ShowGameOverPanel();
       }
       else
       {
-        Session.GetPlayer(hero.PlayerIndex).DoSetup(false);
+        Session.GetPlayer(hero.PlayerIndex).LoseLife(false);
 
-        if (Session.GetPlayer(hero.PlayerIndex).IsPlaying)
+        if (Session.GetPlayer(hero.PlayerIndex).IsDead())
           hero.Respawn();
         else
         {
           hero.ResetToFall();
 
-          if (LevelManagerAccess.Completed)
+          if (LevelManagerAccess.Completed())
             hero.Win();
         }
       }
@@ -247,17 +247,17 @@ namespace App.Screens
 
     private void gameOver()
     {
-      engine.ReturnToMenu();
+      engine.ShowLoadingScreen();
     }
 
     protected virtual void OnLevelPassed()
     {
-      engine.StartGame(Session);
+      engine.ShowSession(Session);
     }
 
     public void CompleteLevel()
     {
-      if (!LevelManagerAccess.Completed)
+      if (!LevelManagerAccess.Completed())
       {
         if (timeLimit != null)
           timeLimit.Stop();
@@ -282,31 +282,31 @@ namespace App.Screens
       if (SettingsManager.Music == BackgroundMode.SkyMenu)
         SoundManager.StopMusic();
 
-      if (InputManager.IsFullscreenToggle)
+      if (InputManager.IsFullscreenToggle())
         SettingsManager.ToggleFullscreen();
 
-      if (InputManager.IsHelpPressed)
+      if (InputManager.IsHelpPressed())
         help = engine.Help;
 
       if (help != null)
       {
-        InputManager.Mouse.SetVisible(true);
+        InputManager.Mouse.Enabled = true;
 
         help.Update();
 
-        if (help.IsFinished)
+        if (help.IsFinished())
           help = null;
 
         return;
       }
 
-      InputManager.Mouse.SetVisible(panel != null);
+      InputManager.Mouse.Enabled = panel != null;
 
       if (panel != null)
         panel.Update();
       else
       {
-        SpriteManagerAccess.Update();
+        SpriteManagerAccess.UpdateScoreTexts();
 
         if (timeLimit != null)
           timeLimit.Update();
@@ -315,10 +315,10 @@ namespace App.Screens
 
         LevelManagerAccess.UpdateLevel(this);
 
-        if (InputManager.IsBackPressed)
+        if (InputManager.IsBackPressed())
         {
-          InputManager.Mouse.SetVisible(true);
-          engine.ReturnToMenu();
+          InputManager.Mouse.Enabled = true;
+          engine.ShowLoadingScreen();
           return;
         }
       }
@@ -341,11 +341,11 @@ namespace App.Screens
 
       spriteBatch.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp, null, null);
 
-      SpriteManagerAccess.Draw(spriteBatch, Session);
+      SpriteManagerAccess.DrawPlayerHud(spriteBatch, Session);
 
       LevelManagerAccess.DrawLevel(spriteBatch);
 
-      SpriteManagerAccess.Draw(spriteBatch);
+      SpriteManagerAccess.DrawTopLayer(spriteBatch);
 
       if (timeLimit != null)
         timeLimit.Draw(spriteBatch);

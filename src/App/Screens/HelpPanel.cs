@@ -53,14 +53,14 @@ namespace App.Screens
 
 		public static void DrawNextArrow(SpriteBatch output, Vector2 position)
 		{
-			Primitives.DrawCircle(output, position, 24, 14, Palette.MessageArrow, 3, true);
-			Primitives.DrawCircle(output, position + new Vector2(5, 2), 14, 8, Palette.MessageArrow, 4, true);
+			Primitives.DrawArrowhead(output, position, 24, 14, Palette.MessageArrow, 3, true);
+			Primitives.DrawArrowhead(output, position + new Vector2(5, 2), 14, 8, Palette.MessageArrow, 4, true);
 		}
 
 		public static void DrawPreviousArrow(SpriteBatch output, Vector2 position)
 		{
-			Primitives.DrawCircle(output, position, 24, 14, Palette.MessageArrow, 3, false);
-			Primitives.DrawCircle(output, position + new Vector2(5, -3), 14, 8, Palette.MessageArrow, 4, false);
+			Primitives.DrawArrowhead(output, position, 24, 14, Palette.MessageArrow, 3, false);
+			Primitives.DrawArrowhead(output, position + new Vector2(5, -3), 14, 8, Palette.MessageArrow, 4, false);
 		}
 		
 		public override void Draw(SpriteBatch output)
@@ -70,7 +70,7 @@ namespace App.Screens
 			
 			for(int i = 2; i <= 6; i+=2)
 			{
-				Primitives.DrawBorder(output, frame, Palette.MessageOutline, i);
+				Primitives.DrawFrame(output, frame, Palette.MessageOutline, i);
 			}
 			
 			TextRenderer.DrawWrappedText(output, FontSet.FontSize.Large, titles[page], new Vector2(296, 76), Alignment.TopCenter, Palette.MessageTextHeader, null, null, null, null, 0);

@@ -20,6 +20,12 @@ namespace App.Screens
 	{
 		public enum InputAction { Up, Down, Right, Left, Move }
 
+		interface HeroState
+		{
+			void Enter(Hero hero);
+			void Update(Hero hero, GameplayScreen screen);
+		}
+
 		/// <summary>
 		/// Subclasses fill this map after the base constructor runs. Nothing here reads it during
 		/// construction, but every state update does.
@@ -198,14 +204,14 @@ namespace App.Screens
 
 		void CheckContacts(GameplayScreen screen)
 		{
-			if (screen.LevelManagerAccess.PlayersTouching)
+			if (screen.LevelManagerAccess.PlayersTouching())
 			{
 				Bump();
 				// Steps apart up to 100 times until the heroes stop overlapping. At step 95 speed
 				// is forced to 5, with the sign chosen by IsAheadOfOther.
 				for (int i = 0; i < 100; i++)
 				{
-					if (!screen.LevelManagerAccess.PlayersTouching)
+					if (!screen.LevelManagerAccess.PlayersTouching())
 						break;
 
 					if (i == 95)
@@ -349,7 +355,7 @@ namespace App.Screens
 
 					// Side walls are checked only off the tile grid and outside a head bump, and a
 					// hit rebounds the hero.
-					if (hero.IsOffGrid && hero.bumpEffect == 0)
+					if (hero.IsOffGrid() && hero.bumpEffect == 0)
 					{
 						hero.CheckAdjacent(screen);
 						if (hero.hitLeft != null || hero.hitRight != null)
@@ -554,7 +560,7 @@ namespace App.Screens
 				hero.position.X += hero.speed;
 
 				// Off the grid, touching a wall undoes this frame's sideways step.
-				if (hero.IsOffGrid)
+				if (hero.IsOffGrid())
 				{
 					hero.CheckAdjacent(screen);
 

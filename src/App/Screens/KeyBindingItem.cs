@@ -47,13 +47,13 @@ namespace App.Screens
 
 		protected override bool ReadInput()
 		{
-			if(InputManager.Keyboard().IsKeyPressed(Keys.Escape) || InputManager.Mouse().IsRightClicked() || InputManager.Gamepad().HasNewPress())
+			if(InputManager.Keyboard.IsKeyPressed(Keys.Escape) || InputManager.Mouse.IsButtonPressed(MouseButton.Right) || InputManager.Gamepad.HasNewPress())
 			{
 				reading = false;
 			}
-			else if(InputManager.Keyboard().IsAnyKeyPressed())
+			else if(InputManager.Keyboard.HasAnyKeyDown())
 			{
-				Keys[] pressedKeys = InputManager.Keyboard().GetPressedKeys();
+				Keys[] pressedKeys = InputManager.Keyboard.GetPressedKeys2();
 				Keys key = pressedKeys[0];
 				if(pressedKeys.Length > 1 && Array.IndexOf(pressedKeys, Keys.RightAlt) > -1)
 				{
@@ -82,7 +82,7 @@ namespace App.Screens
 			string t;
 			if(!reading)
 			{
-				t = TextRenderer.keyOpenChar + InputManager.Keyboard().GetKeyName(currentKey).ToUpper() + TextRenderer.keyCloseChar;
+				t = TextRenderer.keyOpenChar + InputManager.Keyboard.GetKeyName(currentKey).ToUpper() + TextRenderer.keyCloseChar;
 			}
 			else
 			{

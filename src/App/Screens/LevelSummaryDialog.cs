@@ -21,7 +21,7 @@ namespace App.Screens
             this.frame = new Rectangle(109, 100, 500, 318);
             this.isBonusStage = level.IsBonusLevel;
             VersusLevel versusLevel = level as VersusLevel;
-            this.summaryP1 = new ScoreSummary(level.GetPlayer(versusLevel != null ? versusLevel.ActivePlayer : Microsoft.Xna.Framework.PlayerIndex.One), this.isBonusStage, humanHead, otherHead);
+            this.summaryP1 = new ScoreSummary(level.GetPlayer(versusLevel != null ? versusLevel.ActivePlayer() : Microsoft.Xna.Framework.PlayerIndex.One), this.isBonusStage, humanHead, otherHead);
             if (level.IsTwoPlayer)
             {
                 this.summaryP2 = new ScoreSummary(level.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two), level.IsBonusLevel, humanHead, otherHead);
@@ -78,12 +78,12 @@ namespace App.Screens
 
         private void DrawDoubleArrow(SpriteBatch spriteBatch, Vector2 position, int length)
         {
-            Primitives.DrawLine(spriteBatch, position, (float)length, 0f, Palette.MessageOutline, 3);
-            Primitives.DrawLine(spriteBatch, position + new Vector2(0f, 7f), (float)length, 0f, Palette.MessageOutline, 3);
-            Primitives.DrawLine(spriteBatch, position + new Vector2((float)(length + 6), 6f), position + new Vector2((float)(length - 1), 10f), Palette.MessageOutline, 2);
-            Primitives.DrawLine(spriteBatch, position + new Vector2((float)(length - 1), 0f), position + new Vector2((float)(length + 6), 4f), Palette.MessageOutline, 2);
-            Primitives.DrawLine(spriteBatch, position + new Vector2(1f, 10f), position + new Vector2(-6f, 6f), Palette.MessageOutline, 2);
-            Primitives.DrawLine(spriteBatch, position + new Vector2(-6f, 4f), position + new Vector2(1f, 0f), Palette.MessageOutline, 2);
+            Primitives.DrawLineAtAngle(spriteBatch, position, (float)length, 0f, Palette.MessageOutline, 3);
+            Primitives.DrawLineAtAngle(spriteBatch, position + new Vector2(0f, 7f), (float)length, 0f, Palette.MessageOutline, 3);
+            Primitives.DrawLineBetween(spriteBatch, position + new Vector2((float)(length + 6), 6f), position + new Vector2((float)(length - 1), 10f), Palette.MessageOutline, 2);
+            Primitives.DrawLineBetween(spriteBatch, position + new Vector2((float)(length - 1), 0f), position + new Vector2((float)(length + 6), 4f), Palette.MessageOutline, 2);
+            Primitives.DrawLineBetween(spriteBatch, position + new Vector2(1f, 10f), position + new Vector2(-6f, 6f), Palette.MessageOutline, 2);
+            Primitives.DrawLineBetween(spriteBatch, position + new Vector2(-6f, 4f), position + new Vector2(1f, 0f), Palette.MessageOutline, 2);
         }
 
         public override void Draw(SpriteBatch spriteBatch)

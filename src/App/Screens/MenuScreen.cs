@@ -181,7 +181,7 @@ namespace App.Screens
       {
         popup.Update();
 
-        if (popup.IsFinished)
+        if (popup.IsFinished())
         {
           popup = null;
           return;
@@ -189,16 +189,16 @@ namespace App.Screens
       }
       else
       {
-        if (InputManager.IsHelpPressed)
+        if (InputManager.IsHelpPressed())
           SetPopup((IPopup)engine.Help);
 
-        if (current == menu[MenuId.Main] && InputManager.IsBackPressed)
+        if (current == menu[MenuId.Main] && InputManager.IsBackPressed())
         {
-          engine.ShowExitPrompt();
+          engine.Quit();
           return;
         }
 
-        if (InputManager.IsFullscreenToggle)
+        if (InputManager.IsFullscreenToggle())
           (menu[MenuId.Video] as VideoMenu).ToggleFullscreen();
 
         burger.PingPong();
@@ -206,21 +206,21 @@ namespace App.Screens
         if (current == menu[MenuId.Keyboard1] || current == menu[MenuId.Keyboard2] || current == menu[MenuId.Gamepad])
           skyGamepad.SetTarget(current.GetSelectedId());
 
-        if (InputManager.Mouse.IsClicked(MouseButton.Left) && InputManager.Mouse.IsInArea(frame))
+        if (InputManager.Mouse.IsButtonPressed(MouseButton.Left) && InputManager.Mouse.IsOver(frame))
         {
           current.SelectAtMouse();
-          if (current.IsSelectedButton)
+          if (current.IsSelectedButton())
             delay.Start();
           else
             current.ActivateSelected();
         }
         else
-        if (InputManager.IsBackPressed)
+        if (InputManager.IsBackPressed())
           current.SelectBackAndActivate();
         else
         if (InputManager.IsConfirmPressed(false))
         {
-          if (current.IsSelectedButton)
+          if (current.IsSelectedButton())
             delay.Start();
           else
             current.ActivateSelected();
@@ -230,22 +230,22 @@ namespace App.Screens
         if (InputManager.IsUpPressed(false))
           current.SelectPrevious();
 
-        if (current.IsNothingSelected)
-          if (InputManager.Keyboard.IsAnyKeyPressed || InputManager.Gamepad.IsAnyButtonPressed)
+        if (current.IsNothingSelected())
+          if (InputManager.Keyboard.HasAnyKeyDown() || InputManager.Gamepad.HasNewPress())
             current.SelectIndex(0);
 
-        if (InputManager.Mouse.IsRightClicked)
+        if (InputManager.Mouse.IsButtonPressed(MouseButton.Right))
         {
-          if (InputManager.Mouse.IsInArea(frame))
+          if (InputManager.Mouse.IsOver(frame))
             current.SelectAtMouse();
           else
             current.SelectIndex(-1);
         }
 
-        if (InputManager.IsRightPressed)
+        if (InputManager.IsRightPressed())
           current.HandleLeft();
 
-        if (InputManager.IsLeftPressed)
+        if (InputManager.IsLeftPressed())
           current.HandleRight();
       }
     }
@@ -285,7 +285,7 @@ namespace App.Screens
     public void OnPasscodeEntered()
     {
       if (popup is PasscodePanel)
-        level = (popup as PasscodePanel).CurrentStep;
+        level = (popup as PasscodePanel).CurrentStep();
       else
         level = 1;
 
@@ -314,17 +314,17 @@ namespace App.Screens
 
     private void setAndLoad()
     {
-      engine.StartGame(level, (popup as CharacterSelectPanel).IsShaggySelected);
+      engine.ShowDialog(level, (popup as CharacterSelectPanel).IsShaggySelected());
     }
 
     private void setAndStartMulti()
     {
-      engine.StartGame((popup as CharacterSelectPanel).IsShaggySelected);
+      engine.ShowPauseScreen((popup as CharacterSelectPanel).IsShaggySelected());
     }
 
     private void setAndStartCoop()
     {
-      engine.StartCoopGame(level, (popup as CharacterSelectPanel).IsShaggySelected);
+      engine.ResumeDialog(level, (popup as CharacterSelectPanel).IsShaggySelected());
     }
 
     #endregion

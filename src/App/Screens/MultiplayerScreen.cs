@@ -29,20 +29,20 @@ namespace App.Screens
     protected override void ShowLevelIntro()
     {
       if (Data.Level == 1)
-        panel = new MessageBox2("Player " + Data.ActivePlayer.ToString(), "Get ready", hidePanel);
+        panel = new MessageBox2("Player " + Data.ActivePlayer().ToString(), "Get ready", hidePanel);
     }
 
     protected override void OnLevelPassed()
     {
-      engine.StartCoopGame(Data);
+      engine.ResumeCoopSession(Data);
     }
 
     private void singleFinished()
     {
-      if (Data.ActivePlayer == PlayerIndex.One)
-        engine.StartGame(Data);
+      if (Data.ActivePlayer() == PlayerIndex.One)
+        engine.ShowCoopSession(Data);
       else
-        panel = new ResultsDialog(Data, engine.ReturnToMenu);
+        panel = new ResultsDialog(Data, engine.ShowLoadingScreen);
     }
 
     protected override void ShowGameOverPanel()
@@ -55,11 +55,11 @@ namespace App.Screens
       if (!engine.IsActive)
         return;
 
-      if (panel == null && help == null && !LevelManagerAccess.Completed)
+      if (panel == null && help == null && !LevelManagerAccess.Completed())
       {
-        Data.Timer.DecayUp();
+        Data.Timer().Update();
 
-        if (Data.Timer.IsTimeUp)
+        if (Data.Timer().IsTimeUp())
           panel = new MessageBox2("Game over", "Time is up", singleFinished);
       }
 
@@ -68,7 +68,7 @@ namespace App.Screens
 
     protected override void DrawPanel(SpriteBatch spriteBatch)
     {
-      Data.Timer.DrawTimeUp(spriteBatch);
+      Data.Timer().Draw(spriteBatch);
 
       base.DrawPanel(spriteBatch);
     }

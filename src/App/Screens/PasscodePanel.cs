@@ -55,7 +55,7 @@ namespace App.Screens
 			if(closeDelay != null)
 			{
 				closeDelay.Tick();
-				if(!closeDelay.IsRunning())
+				if(!closeDelay.IsRunning)
 				{
 					if(action > 1) //not invalid
 					{
@@ -69,7 +69,7 @@ namespace App.Screens
 			{
 				if(input > 0 && input < 5)
 				{
-					if(InputManager.IsUpPressed(false) || InputManager.Mouse().IsPressed(MouseButton.WheelUp))
+					if(InputManager.IsUpPressed(false) || InputManager.Mouse.IsButtonDown(MouseButton.WheelUp))
 					{
 						if(digits[input-1] == -1)
 						{
@@ -82,7 +82,7 @@ namespace App.Screens
 						}
 						return;
 					}
-					else if(InputManager.IsDownPressed(false) || InputManager.Mouse().IsPressed(MouseButton.WheelDown))
+					else if(InputManager.IsDownPressed(false) || InputManager.Mouse.IsButtonDown(MouseButton.WheelDown))
 					{
 						if(digits[input-1] == -1)
 						{
@@ -99,7 +99,7 @@ namespace App.Screens
 					int code2 = (int)Keys.NumPad0;
 					for(int i = 0; i < 10; i++)
 					{
-						if(InputManager.Keyboard().IsKeyPressed((Keys)code) || InputManager.Keyboard().IsKeyPressed((Keys)code2))
+						if(InputManager.Keyboard.IsKeyPressed((Keys)code) || InputManager.Keyboard.IsKeyPressed((Keys)code2))
 						{
 							digits[input-1] = i;
 							input++;
@@ -111,7 +111,7 @@ namespace App.Screens
 				}
 				if(input < 5)
 				{
-					if(InputManager.IsRightPressed() || InputManager.IsConfirmPressed(InputManager.Mouse().IsOver(frame)))
+					if(InputManager.IsRightPressed() || InputManager.IsConfirmPressed(InputManager.Mouse.IsOver(frame)))
 					{
 						input++;
 						return;
@@ -122,7 +122,7 @@ namespace App.Screens
 					input--;
 					return;
 				}
-				if(InputManager.Keyboard().IsKeyPressed(Keys.Back))
+				if(InputManager.Keyboard.IsKeyPressed(Keys.Back))
 				{
 					if(input > 1 || digits[input-1] != -1)
 					{

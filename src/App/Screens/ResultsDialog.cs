@@ -9,7 +9,7 @@ namespace App.Screens
     {
         private VersusLevel stats;
 
-        public ResultsDialog(VersusLevel stats, Action onClose) : base("Results", stats.ResultText, "Press SELECT to continue... ", onClose)
+        public ResultsDialog(VersusLevel stats, Action onClose) : base("Results", stats.ResultText(), "Press SELECT to continue... ", onClose)
         {
             this.stats = stats;
             base.frame = new Rectangle(142, 122, 416, 8 * TextRenderer.GetHeight(FontSet.FontSize.Small) - 7);

@@ -14,7 +14,7 @@ namespace App.Screens {
         }
 
         private void VolumeLeft () {
-            if (InputManager.Mouse().IsHeld(MouseButton.Left)) {
+            if (InputManager.Mouse.IsButtonDown(MouseButton.Left)) {
                 menu.SetPopup(GetItem<SliderItem>(MenuLabel.Volume));
             }
         }
@@ -31,7 +31,7 @@ namespace App.Screens {
             } else {
                 GetItem<ChoiceItem>(MenuLabel.Music).SelectPrevious();
             }
-            SettingsManager.SetMusic((BackgroundMode)GetItem<ChoiceItem>(MenuLabel.Music).SelectedIndex());
+            SettingsManager.SetMusic((BackgroundMode)GetItem<ChoiceItem>(MenuLabel.Music).SelectedIndex);
             menu.ApplySettings();
         }
 
