@@ -9,3 +9,4 @@ using System.Security.Permissions;
 [assembly: AssemblyFileVersion("1.0.1.0")]
 [assembly: AssemblyProduct("ScoobyTV")]
 [assembly: AssemblyVersion("1.0.1.0")]
+[assembly: InternalsVisibleTo("Game.Tests")]

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Microsoft.Xna.Framework.Input;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Runs the real GameEngine frame by frame and presses keys on its keyboard.</summary>
+    sealed class Play : System.IDisposable
+    {
+        public readonly GameEngine Engine;
+
+        static List<Keys> Held => (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        static readonly System.Type Threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
+
+        public Play()
+        {
+            // Each test may run on its own thread, and that thread plays the part of the game's main thread.
+            Threading.GetField("_mainThreadId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.Environment.CurrentManagedThreadId);
+            Engine = new GameEngine();
+            Engine.RunOneFrame();
+            Engine.IsFixedTimeStep = false;
+            // The window has the focus, as it has when a player starts the game.
+            object platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Engine);
+            platform.GetType().GetProperty("IsActive", BindingFlags.Public | BindingFlags.Instance).SetValue(platform, true);
+            WaitForScreen();
+        }
+
+        public ScreenBase Screen => Get<ScreenBase>(Engine, "screen");
+
+        public static T Get<T>(object owner, string field)
+        {
+            for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (info != null)
+                    return (T)info.GetValue(owner);
+            }
+            throw new MissingFieldException(field);
+        }
+
+        static MethodInfo RunQueuedWork => Threading.GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
+
+        /// <summary>Runs frames as the platform's run loop does: a tick, then the work other threads queued.</summary>
+        public void Frames(int count = 1)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.RunOneFrame();
+                RunQueuedWork.Invoke(null, null);
+            }
+        }
+
+        /// <summary>Runs frames until the background loading of the engine and the screen ends.</summary>
+        public void WaitForScreen()
+        {
+            for (int i = 0; i < 500 && (Get<bool>(Engine, "isLoading") || Screen == null || Screen.IsRunning); i++)
+            {
+                System.Threading.Thread.Sleep(10);
+                Frames();
+            }
+            Frames();
+        }
+
+        public void Press(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Held.Add(key);
+                Frames();
+                Held.Remove(key);
+                Frames();
+            }
+        }
+
+        public void Hold(Keys key, int frames)
+        {
+            Held.Add(key);
+            Frames(frames);
+            Held.Remove(key);
+        }
+
+        public void Dispose()
+        {
+            Held.Clear();
+            Engine.Dispose();
+        }
+    }
+
+    class MissingFieldException : System.Exception
+    {
+        public MissingFieldException(string name) : base(name) { }
+    }
+}
