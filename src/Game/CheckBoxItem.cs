@@ -41,7 +41,7 @@ namespace Game
         }
 
         public override void Activate() =>
-            this.Toggle();
+            base.Activate();
 
         public override void Decrement() =>
             this.Toggle();

@@ -15,8 +15,13 @@ namespace Game.Tests
 
         static readonly System.Type Threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
 
-        public Play()
+        public static string SettingsFile => (string)typeof(SettingsManager).GetField("file", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        /// <summary>Starts the game; a fresh start has no settings file beside the program yet.</summary>
+        public Play(bool fresh = true)
         {
+            if (fresh)
+                System.IO.File.Delete(SettingsFile);
             // Each test may run on its own thread, and that thread plays the part of the game's main thread.
             Threading.GetField("_mainThreadId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.Environment.CurrentManagedThreadId);
             Engine = new GameEngine();
@@ -29,6 +34,29 @@ namespace Game.Tests
         }
 
         public ScreenBase Screen => Get<ScreenBase>(Engine, "screen");
+
+        public MenuBase CurrentMenu => Get<MenuBase>(Screen, "current");
+
+        public IPopup Popup => Get<IPopup>(Screen, "popup");
+
+        /// <summary>Starts the game and closes the game hint, as a player does at the first screen.</summary>
+        public static Play ToMainMenu()
+        {
+            Play play = new Play();
+            play.Press(Keys.Enter);
+            play.Frames(10);
+            return play;
+        }
+
+        /// <summary>Presses the keys one after the other, each followed by the frames a menu needs to act.</summary>
+        public void Choose(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Press(key);
+                Frames(10);
+            }
+        }
 
         public static T Get<T>(object owner, string field)
         {
