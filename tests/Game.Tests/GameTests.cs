@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.Linq;
+using App.Screens;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GameTests
+    {
+        /// <summary>Play > One Player > the character select > the level intro, closed.</summary>
+        static GameplayScreen StartOnePlayer(Play play)
+        {
+            play.Choose(Keys.Enter, Keys.Enter, Keys.Enter);
+            play.WaitForScreen();
+            GameplayScreen game = Assert.IsType<GameplayScreen>(play.Screen);
+            Assert.IsType<MessageBox2>(Play.Get<Dialog>(game, "panel"));
+            play.Choose(Keys.Enter);
+            Assert.Null(Play.Get<Dialog>(game, "panel"));
+            return game;
+        }
+
+        static List<Villain> Entities(GameplayScreen game) => Play.Get<List<Villain>>(game.LevelManagerAccess, "entities");
+
+        static Hero Player(GameplayScreen game, string field = "player1") => Play.Get<Hero>(game.LevelManagerAccess, field);
+
+        static Vector2 Position(Villain villain) => Play.Get<Vector2>(villain, "position");
+
+        static void MoveTo(Villain villain, Vector2 position) =>
+            typeof(Villain).GetField("position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(villain, position);
+
+        static T WaitFor<T>(Play play, System.Func<T> found, int frames = 2000) where T : class
+        {
+            for (int i = 0; i < frames && found() == null; i++)
+                play.Frames();
+            return Assert.IsAssignableFrom<T>(found());
+        }
+
+        [Fact]
+        public void OnePlayerHeroWalksJumpsAndEnemiesComeOutOfTheUpperDoors()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                GameplayScreen game = StartOnePlayer(play);
+                Assert.Equal(1, game.Session.Level);
+                Hero hero = Player(game);
+                play.Frames(40);
+                Vector2 start = Position(hero);
+                play.Hold(Keys.Left, 10);
+                Assert.True(Position(hero).X < start.X - 20);
+                float ground = Position(hero).Y;
+                play.Hold(Keys.Up, 2);
+                play.Frames(5);
+                Assert.True(Position(hero).Y < ground - 20);
+
+                Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault());
+                Assert.True(Position(enemy).Y < Level.Height / 2 * Tile.Size);
+
+                play.Choose(Keys.Escape);
+                play.WaitForScreen();
+                Assert.IsType<MenuScreen>(play.Screen);
+            }
+        }
+
+        [Fact]
+        public void TouchingALiveEnemyKillsTheHeroWhoComesBackFlashingWithALifeLess()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                GameplayScreen game = StartOnePlayer(play);
+                Hero hero = Player(game);
+                Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault());
+                MoveTo(hero, Position(enemy));
+                play.Frames();
+                Assert.True(hero.IsDead);
+                for (int i = 0; i < 300 && hero.IsDead; i++)
+                    play.Frames();
+                Assert.False(hero.IsDead);
+                Assert.Equal(1, game.Session.GetPlayer(PlayerIndex.One).Lives);
+                Assert.True(Play.Get<Timer>(hero, "invincibilityTimer").IsRunning);
+            }
+        }
+
+        [Fact]
+        public void NoLivesLeftShowsGameOverThenTheMenu()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                GameplayScreen game = StartOnePlayer(play);
+                game.Session.GetPlayer(PlayerIndex.One).Lives = 0;
+                Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault());
+                MoveTo(Player(game), Position(enemy));
+                MessageBox2 over = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as MessageBox2);
+                Assert.Equal("Game over", Play.Get<string>(over, "header"));
+                play.Choose(Keys.Enter);
+                play.WaitForScreen();
+                Assert.IsType<MenuScreen>(play.Screen);
+            }
+        }
+
+        [Fact]
+        public void WhenTheLastEnemyIsGoneTheSummaryCountsUpAndLevelTwoKeepsTheScore()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                GameplayScreen game = StartOnePlayer(play);
+                game.Session.AwardScore(1200, PlayerIndex.One);
+                for (int spawned = 0; spawned < 3; spawned++)
+                {
+                    Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault(e => !e.IsDefeated));
+                    enemy.Kill(PlayerIndex.One);
+                }
+                LevelSummaryDialog summary = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
+                ScoreSummary score = Play.Get<ScoreSummary>(summary, "summaryP1");
+                Assert.Equal(5000, Play.Get<int>(score, "bonus"));
+                Assert.False(score.IsTotalReached);
+                for (int i = 0; i < 400 && !score.IsTotalReached; i++)
+                    play.Frames();
+                Assert.Equal(6200, Play.Get<int>(score, "total"));
+                play.Choose(Keys.Enter);
+                play.WaitForScreen();
+                GameplayScreen next = Assert.IsType<GameplayScreen>(play.Screen);
+                Assert.Equal(2, next.Session.Level);
+                Assert.Equal(6200, next.Session.GetPlayer(PlayerIndex.One).Score);
+            }
+        }
+
+        [Fact]
+        public void BonusLevelRunsItsTimerAndItsBurgersAreCollected()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                play.Engine.ShowDialog(4, true);
+                play.WaitForScreen();
+                GameplayScreen game = Assert.IsType<GameplayScreen>(play.Screen);
+                play.Choose(Keys.Enter);
+                LevelTimer timer = Play.Get<LevelTimer>(game, "timeLimit");
+                float time = Play.Get<float>(timer, "time");
+                play.Frames(25);
+                Assert.True(Play.Get<float>(timer, "time") < time - 0.5f);
+                Hero hero = Player(game);
+                List<PositionedBurger> burgers = Entities(game).OfType<PositionedBurger>().ToList();
+                Assert.Equal(7, burgers.Count);
+                foreach (PositionedBurger burger in burgers)
+                {
+                    MoveTo(hero, Position(burger));
+                    play.Frames();
+                    Assert.True(burger.IsRemoved);
+                }
+                Assert.Equal(7 * 250, game.Session.GetPlayer(PlayerIndex.One).Score);
+                LevelSummaryDialog summary = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
+                Assert.Equal(5000, Play.Get<int>(Play.Get<ScoreSummary>(summary, "summaryP1"), "bonus"));
+            }
+        }
+    }
+}
