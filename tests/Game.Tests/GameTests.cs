@@ -118,6 +118,7 @@ namespace Game.Tests
                 for (int i = 0; i < 400 && !score.IsTotalReached; i++)
                     play.Frames();
                 Assert.Equal(6200, Play.Get<int>(score, "total"));
+                play.Frames(20);
                 play.Choose(Keys.Enter);
                 play.WaitForScreen();
                 GameplayScreen next = Assert.IsType<GameplayScreen>(play.Screen);
