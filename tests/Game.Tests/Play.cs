@@ -62,7 +62,7 @@ namespace Game.Tests
         {
             for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
             {
-                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance) ?? type.GetField("<" + field + ">k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (info != null)
                     return (T)info.GetValue(owner);
             }
@@ -72,10 +72,12 @@ namespace Game.Tests
         static MethodInfo RunQueuedWork => Threading.GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
 
         /// <summary>Runs frames as the platform's run loop does: a tick, then the work other threads queued.</summary>
-        public void Frames(int count = 1)
+        public void Frames(int count = 1, bool draw = true)
         {
             for (int i = 0; i < count; i++)
             {
+                if (!draw)
+                    Engine.SuppressDraw();
                 Engine.RunOneFrame();
                 RunQueuedWork.Invoke(null, null);
             }
