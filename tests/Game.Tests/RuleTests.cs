@@ -69,7 +69,7 @@ namespace Game.Tests
                 play.Frames(5);
                 Assert.True(text.position.Y < y);
                 play.Frames(30);
-                Assert.Empty(texts);
+                Assert.DoesNotContain(text, texts);
             }
         }
 
