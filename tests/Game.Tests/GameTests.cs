@@ -64,6 +64,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnemiesGoBackInThroughTheLowerDoorsAndComeOutOfTheUpperOnes()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                GameplayScreen game = StartOnePlayer(play);
+                game.Session.GetPlayer(PlayerIndex.One).Lives = 1000;
+                Strongman enemy = null;
+                for (int i = 0; i < 5000 && enemy == null; i++)
+                {
+                    play.Frames(1, false);
+                    enemy = Entities(game).OfType<Strongman>().FirstOrDefault(e => Play.Get<Timer>(e, "respawnTimer").IsRunning);
+                }
+                Assert.NotNull(enemy);
+                play.Frames(Program.FPS);
+                Assert.True(Position(enemy).Y < Level.Height / 2 * Tile.Size);
+                Assert.Contains(Play.Get<List<Door>>(game.LevelManagerAccess, "spawners"), door => door.IsAboveMidline()
+                    && new Point(door.TileColumn(), door.TileRow()) == Play.Get<Point>(enemy, "exitPosition")
+                    && door.Facing() == Play.Get<MovingEntity.Direction>(enemy, "direction"));
+            }
+        }
+
+        [Fact]
         public void TouchingALiveEnemyKillsTheHeroWhoComesBackFlashingWithALifeLess()
         {
             using (Play play = Play.ToMainMenu())
