@@ -21,21 +21,7 @@ namespace Game.Tests
             return game;
         }
 
-        static List<Villain> Entities(GameplayScreen game) => Play.Get<List<Villain>>(game.LevelManagerAccess, "entities");
-
         static Hero Player(GameplayScreen game, string field = "player1") => Play.Get<Hero>(game.LevelManagerAccess, field);
-
-        static Vector2 Position(Villain villain) => Play.Get<Vector2>(villain, "position");
-
-        static void MoveTo(Villain villain, Vector2 position) =>
-            typeof(Villain).GetField("position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(villain, position);
-
-        static T WaitFor<T>(Play play, System.Func<T> found, int frames = 2000) where T : class
-        {
-            for (int i = 0; i < frames && found() == null; i++)
-                play.Frames();
-            return Assert.IsAssignableFrom<T>(found());
-        }
 
         [Fact]
         public void OnePlayerHeroWalksJumpsAndEnemiesComeOutOfTheUpperDoors()
@@ -46,16 +32,16 @@ namespace Game.Tests
                 Assert.Equal(1, game.Session.Level);
                 Hero hero = Player(game);
                 play.Frames(40);
-                Vector2 start = Position(hero);
+                Vector2 start = Play.Position(hero);
                 play.Hold(Keys.Left, 10);
-                Assert.True(Position(hero).X < start.X - 20);
-                float ground = Position(hero).Y;
+                Assert.True(Play.Position(hero).X < start.X - 20);
+                float ground = Play.Position(hero).Y;
                 play.Hold(Keys.Up, 2);
                 play.Frames(5);
-                Assert.True(Position(hero).Y < ground - 20);
+                Assert.True(Play.Position(hero).Y < ground - 20);
 
-                Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault());
-                Assert.True(Position(enemy).Y < Level.Height / 2 * Tile.Size);
+                Strongman enemy = play.WaitFor(() => Play.Entities(game).OfType<Strongman>().FirstOrDefault());
+                Assert.True(Play.Position(enemy).Y < Level.Height / 2 * Tile.Size);
 
                 play.Choose(Keys.Escape);
                 play.WaitForScreen();
@@ -74,11 +60,11 @@ namespace Game.Tests
                 for (int i = 0; i < 5000 && enemy == null; i++)
                 {
                     play.Frames(1, false);
-                    enemy = Entities(game).OfType<Strongman>().FirstOrDefault(e => Play.Get<Timer>(e, "respawnTimer").IsRunning);
+                    enemy = Play.Entities(game).OfType<Strongman>().FirstOrDefault(e => Play.Get<Timer>(e, "respawnTimer").IsRunning);
                 }
                 Assert.NotNull(enemy);
                 play.Frames(Program.FPS);
-                Assert.True(Position(enemy).Y < Level.Height / 2 * Tile.Size);
+                Assert.True(Play.Position(enemy).Y < Level.Height / 2 * Tile.Size);
                 Assert.Contains(Play.Get<List<Door>>(game.LevelManagerAccess, "spawners"), door => door.IsAboveMidline()
                     && new Point(door.TileColumn(), door.TileRow()) == Play.Get<Point>(enemy, "exitPosition")
                     && door.Facing() == Play.Get<MovingEntity.Direction>(enemy, "direction"));
@@ -92,8 +78,8 @@ namespace Game.Tests
             {
                 GameplayScreen game = StartOnePlayer(play);
                 Hero hero = Player(game);
-                Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault());
-                MoveTo(hero, Position(enemy));
+                Strongman enemy = play.WaitFor(() => Play.Entities(game).OfType<Strongman>().FirstOrDefault());
+                Play.MoveTo(hero, Play.Position(enemy));
                 play.Frames();
                 Assert.True(hero.IsDead);
                 for (int i = 0; i < 300 && hero.IsDead; i++)
@@ -111,9 +97,9 @@ namespace Game.Tests
             {
                 GameplayScreen game = StartOnePlayer(play);
                 game.Session.GetPlayer(PlayerIndex.One).Lives = 0;
-                Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault());
-                MoveTo(Player(game), Position(enemy));
-                MessageBox2 over = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as MessageBox2);
+                Strongman enemy = play.WaitFor(() => Play.Entities(game).OfType<Strongman>().FirstOrDefault());
+                Play.MoveTo(Player(game), Play.Position(enemy));
+                MessageBox2 over = play.WaitFor(() => Play.Get<Dialog>(game, "panel") as MessageBox2);
                 Assert.Equal("Game over", Play.Get<string>(over, "header"));
                 play.Choose(Keys.Enter);
                 play.WaitForScreen();
@@ -130,10 +116,10 @@ namespace Game.Tests
                 game.Session.AwardScore(1200, PlayerIndex.One);
                 for (int spawned = 0; spawned < 3; spawned++)
                 {
-                    Strongman enemy = WaitFor(play, () => Entities(game).OfType<Strongman>().FirstOrDefault(e => !e.IsDefeated));
+                    Strongman enemy = play.WaitFor(() => Play.Entities(game).OfType<Strongman>().FirstOrDefault(e => !e.IsDefeated));
                     enemy.Kill(PlayerIndex.One);
                 }
-                LevelSummaryDialog summary = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
+                LevelSummaryDialog summary = play.WaitFor(() => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
                 ScoreSummary score = Play.Get<ScoreSummary>(summary, "summaryP1");
                 Assert.Equal(5000, Play.Get<int>(score, "bonus"));
                 Assert.False(score.IsTotalReached);
@@ -163,16 +149,16 @@ namespace Game.Tests
                 play.Frames(25);
                 Assert.True(Play.Get<float>(timer, "time") < time - 0.5f);
                 Hero hero = Player(game);
-                List<PositionedBurger> burgers = Entities(game).OfType<PositionedBurger>().ToList();
+                List<PositionedBurger> burgers = Play.Entities(game).OfType<PositionedBurger>().ToList();
                 Assert.Equal(7, burgers.Count);
                 foreach (PositionedBurger burger in burgers)
                 {
-                    MoveTo(hero, Position(burger));
+                    Play.MoveTo(hero, Play.Position(burger));
                     play.Frames();
                     Assert.True(burger.IsRemoved);
                 }
                 Assert.Equal(7 * 250, game.Session.GetPlayer(PlayerIndex.One).Score);
-                LevelSummaryDialog summary = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
+                LevelSummaryDialog summary = play.WaitFor(() => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
                 Assert.Equal(5000, Play.Get<int>(Play.Get<ScoreSummary>(summary, "summaryP1"), "bonus"));
             }
         }

@@ -9,27 +9,13 @@ namespace Game.Tests
 {
     public class ModeTests
     {
-        static List<Villain> Entities(GameplayScreen game) => Play.Get<List<Villain>>(game.LevelManagerAccess, "entities");
-
-        static Vector2 Position(Villain villain) => Play.Get<Vector2>(villain, "position");
-
-        static void MoveTo(Villain villain, Vector2 position) =>
-            typeof(Villain).GetField("position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(villain, position);
-
-        static T WaitFor<T>(Play play, System.Func<T> found, int frames = 2000) where T : class
-        {
-            for (int i = 0; i < frames && found() == null; i++)
-                play.Frames();
-            return Assert.IsAssignableFrom<T>(found());
-        }
-
         /// <summary>Takes the active hero's last life on an enemy and waits for the panel that follows.</summary>
         static MessageBox2 LoseLastLife(Play play, GameplayScreen game, PlayerIndex player)
         {
             game.Session.GetPlayer(player).Lives = 0;
-            Enemy enemy = WaitFor(play, () => Entities(game).OfType<Enemy>().FirstOrDefault());
-            MoveTo(Play.Get<Hero>(game.LevelManagerAccess, "player1"), Position(enemy));
-            return WaitFor(play, () => Play.Get<Dialog>(game, "panel") as MessageBox2);
+            Enemy enemy = play.WaitFor(() => Play.Entities(game).OfType<Enemy>().FirstOrDefault());
+            Play.MoveTo(Play.Get<Hero>(game.LevelManagerAccess, "player1"), Play.Position(enemy));
+            return play.WaitFor(() => Play.Get<Dialog>(game, "panel") as MessageBox2);
         }
 
         [Fact]
@@ -62,7 +48,7 @@ namespace Game.Tests
                 play.Choose(Keys.Enter);
                 LoseLastLife(play, second, PlayerIndex.Two);
                 play.Choose(Keys.Enter);
-                ResultsDialog results = WaitFor(play, () => Play.Get<Dialog>(second, "panel") as ResultsDialog);
+                ResultsDialog results = play.WaitFor(() => Play.Get<Dialog>(second, "panel") as ResultsDialog);
                 Assert.Equal("Player 1 won", Play.Get<string>(results, "message"));
                 play.Choose(Keys.Enter);
                 play.WaitForScreen();
@@ -124,14 +110,14 @@ namespace Game.Tests
                 Hero one = Assert.IsType<PlayerOne>(Play.Get<Hero>(game.LevelManagerAccess, "player1"));
                 Hero two = Assert.IsType<PlayerTwo>(Play.Get<Hero>(game.LevelManagerAccess, "player2"));
                 play.Frames(40);
-                Vector2 start1 = Position(one), start2 = Position(two);
+                Vector2 start1 = Play.Position(one), start2 = Play.Position(two);
                 play.Hold(Keys.A, 8);
-                Assert.Equal(start1.X, Position(one).X);
-                Assert.True(Position(two).X < start2.X - 10);
+                Assert.Equal(start1.X, Play.Position(one).X);
+                Assert.True(Play.Position(two).X < start2.X - 10);
 
                 game.Session.GetPlayer(PlayerIndex.One).Lives = 0;
-                Enemy enemy = WaitFor(play, () => Entities(game).OfType<Enemy>().FirstOrDefault());
-                MoveTo(one, Position(enemy));
+                Enemy enemy = play.WaitFor(() => Play.Entities(game).OfType<Enemy>().FirstOrDefault());
+                Play.MoveTo(one, Play.Position(enemy));
                 for (int i = 0; i < 300 && !game.Session.GetPlayer(PlayerIndex.One).IsDead(); i++)
                     play.Frames();
                 Assert.True(game.Session.GetPlayer(PlayerIndex.One).IsDead());
@@ -139,7 +125,7 @@ namespace Game.Tests
                 Assert.True(one.IsDead);
 
                 game.CompleteLevel();
-                LevelSummaryDialog summary = WaitFor(play, () => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
+                LevelSummaryDialog summary = play.WaitFor(() => Play.Get<Dialog>(game, "panel") as LevelSummaryDialog, 400);
                 Assert.NotNull(Play.Get<ScoreSummary>(summary, "summaryP2"));
             }
         }
@@ -155,9 +141,9 @@ namespace Game.Tests
                 Assert.Equal(1, demo.Session.Level);
                 Assert.True(InputManager.Buttons.IsHolding);
                 Hero hero = Play.Get<Hero>(demo.LevelManagerAccess, "player1");
-                Vector2 start = Position(hero);
+                Vector2 start = Play.Position(hero);
                 play.Frames(40);
-                Assert.NotEqual(start.X, Position(hero).X);
+                Assert.NotEqual(start.X, Play.Position(hero).X);
                 play.Frames(Program.FPS * 19, false);
                 play.WaitForScreen();
                 Assert.IsType<MenuScreen>(play.Screen);

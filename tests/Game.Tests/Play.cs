@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
+using App.Screens;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +36,21 @@ namespace Game.Tests
         }
 
         public ScreenBase Screen => Get<ScreenBase>(Engine, "screen");
+
+        public static List<Villain> Entities(GameplayScreen game) => Get<List<Villain>>(game.LevelManagerAccess, "entities");
+
+        public static Vector2 Position(Villain villain) => Get<Vector2>(villain, "position");
+
+        public static void MoveTo(Villain villain, Vector2 position) =>
+            typeof(Villain).GetField("position", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(villain, position);
+
+        /// <summary>Runs frames until something is found, and returns it.</summary>
+        public T WaitFor<T>(System.Func<T> found, int frames = 2000) where T : class
+        {
+            for (int i = 0; i < frames && found() == null; i++)
+                Frames();
+            return Xunit.Assert.IsAssignableFrom<T>(found());
+        }
 
         public MenuBase CurrentMenu => Get<MenuBase>(Screen, "current");
 

@@ -17,24 +17,10 @@ namespace Game.Tests
             return Assert.IsType<GameplayScreen>(play.Screen);
         }
 
-        static List<Villain> Entities(GameplayScreen game) => Play.Get<List<Villain>>(game.LevelManagerAccess, "entities");
-
-        static Vector2 Position(Villain villain) => Play.Get<Vector2>(villain, "position");
-
-        static void MoveTo(Villain villain, Vector2 position) =>
-            typeof(Villain).GetField("position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(villain, position);
-
-        static T WaitFor<T>(Play play, System.Func<T> found, int frames = 2000) where T : class
-        {
-            for (int i = 0; i < frames && found() == null; i++)
-                play.Frames();
-            return Assert.IsAssignableFrom<T>(found());
-        }
-
         /// <summary>Waits for a walking enemy of the type and bumps the floor under it, as a hero's head does.</summary>
         static T BumpedFromBelow<T>(Play play, GameplayScreen game) where T : Enemy
         {
-            T enemy = WaitFor(play, () => Entities(game).OfType<T>().FirstOrDefault(e => Play.Get<object>(e, "state") == Play.Get<object>(e, "walk")
+            T enemy = play.WaitFor(() => Play.Entities(game).OfType<T>().FirstOrDefault(e => Play.Get<object>(e, "state") == Play.Get<object>(e, "walk")
                 && game.LevelManagerAccess.HasFloorBelow(e.Bounds)));
             BumpFloorUnder(play, game, enemy);
             return enemy;
@@ -58,7 +44,7 @@ namespace Game.Tests
                     play.Frames();
                 Assert.True(enemy.IsFrozen);
                 Hero hero = Play.Get<Hero>(game.LevelManagerAccess, "player1");
-                MoveTo(hero, Position(enemy));
+                Play.MoveTo(hero, Play.Position(enemy));
                 play.Frames();
                 Assert.True(enemy.IsDefeated);
                 Assert.False(hero.IsDead);
@@ -88,7 +74,7 @@ namespace Game.Tests
                 Strongman strongman = BumpedFromBelow<Strongman>(play, game);
                 for (int i = 0; i < 100 && !(robot.IsFrozen && strongman.IsFrozen); i++)
                     play.Frames();
-                MoveTo(strongman, Position(robot));
+                Play.MoveTo(strongman, Play.Position(robot));
                 robot.HandleKick(MovingEntity.Direction.Left, PlayerIndex.One);
                 play.Frames();
                 Assert.True(strongman.IsDefeated);
@@ -103,10 +89,10 @@ namespace Game.Tests
             {
                 GameplayScreen game = StartLevel(play, 5);
                 Assert.Equal(3, game.LevelManagerAccess.GetBellRemaining());
-                Enemy enemy = WaitFor(play, () => Entities(game).OfType<Enemy>().FirstOrDefault(e => game.LevelManagerAccess.HasFloorBelow(e.Bounds)));
+                Enemy enemy = play.WaitFor(() => Play.Entities(game).OfType<Enemy>().FirstOrDefault(e => game.LevelManagerAccess.HasFloorBelow(e.Bounds)));
                 Hero hero = Play.Get<Hero>(game.LevelManagerAccess, "player1");
                 Bell bell = Play.Get<Bell>(game.LevelManagerAccess, "bell");
-                MoveTo(hero, new Vector2(Position(bell).X, Position(hero).Y));
+                Play.MoveTo(hero, new Vector2(Play.Position(bell).X, Play.Position(hero).Y));
                 play.Hold(Keys.Up, 2);
                 play.Frames(15);
                 Assert.Equal(2, game.LevelManagerAccess.GetBellRemaining());
@@ -131,7 +117,7 @@ namespace Game.Tests
                 for (int i = 0; i < Program.FPS * 30 && !hero.IsDead; i++)
                 {
                     Play.Get<Timer>(hero, "invincibilityTimer").Stop();
-                    MoveTo(hero, Position(ghost));
+                    Play.MoveTo(hero, Play.Position(ghost));
                     play.Frames();
                 }
                 Assert.True(hero.IsDead);
