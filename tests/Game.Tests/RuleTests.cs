@@ -60,6 +60,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroJumpingUnderAFloorBumpsTheEnemyOnIt()
+        {
+            using (Play play = Play.ToMainMenu())
+            {
+                GameplayScreen game = StartLevel(play, 1);
+                Hero hero = Play.Get<Hero>(game.LevelManagerAccess, "player1");
+                Strongman enemy = play.WaitFor(() => Play.Entities(game).OfType<Strongman>().FirstOrDefault());
+                Play.MoveTo(hero, new Vector2(2 * Tile.Size, Play.Position(hero).Y));
+                Play.MoveTo(enemy, new Vector2(2 * Tile.Size, 7 * Tile.Size + 29));
+                play.Hold(Keys.Up, 2);
+                play.Frames(12);
+                Assert.Same(Play.Get<object>(enemy, "bumped"), Play.Get<object>(enemy, "state"));
+                Assert.Equal(10, game.Session.GetPlayer(PlayerIndex.One).Score);
+            }
+        }
+
+        [Fact]
         public void TheRobotTakesTwoBumpsAndAKickedEnemyDoublesTheNext()
         {
             using (Play play = Play.ToMainMenu())
