@@ -96,10 +96,7 @@ namespace Game.Tests
             using (Play play = Play.ToMainMenu())
             {
                 GameplayScreen game = StartOnePlayer(play);
-                game.Session.GetPlayer(PlayerIndex.One).Lives = 0;
-                Strongman enemy = play.WaitFor(() => Play.Entities(game).OfType<Strongman>().FirstOrDefault());
-                Play.MoveTo(Player(game), Play.Position(enemy));
-                MessageBox2 over = play.WaitFor(() => Play.Get<Dialog>(game, "panel") as MessageBox2);
+                MessageBox2 over = play.LoseLastLife(game, PlayerIndex.One);
                 Assert.Equal("Game over", Play.Get<string>(over, "header"));
                 play.Choose(Keys.Enter);
                 play.WaitForScreen();

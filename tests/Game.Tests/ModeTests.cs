@@ -9,15 +9,6 @@ namespace Game.Tests
 {
     public class ModeTests
     {
-        /// <summary>Takes the active hero's last life on an enemy and waits for the panel that follows.</summary>
-        static MessageBox2 LoseLastLife(Play play, GameplayScreen game, PlayerIndex player)
-        {
-            game.Session.GetPlayer(player).Lives = 0;
-            Enemy enemy = play.WaitFor(() => Play.Entities(game).OfType<Enemy>().FirstOrDefault());
-            Play.MoveTo(Play.Get<Hero>(game.LevelManagerAccess, "player1"), Play.Position(enemy));
-            return play.WaitFor(() => Play.Get<Dialog>(game, "panel") as MessageBox2);
-        }
-
         [Fact]
         public void TwoPlayerTakesTurnsAgainstTheTimerThenShowsTheResults()
         {
@@ -35,7 +26,7 @@ namespace Game.Tests
                 Assert.Equal(178, Play.Get<int>(versus.Timer(), "time"));
 
                 versus.AwardScore(700, PlayerIndex.One);
-                Assert.Equal("No more lives", Play.Get<string>(LoseLastLife(play, first, PlayerIndex.One), "message"));
+                Assert.Equal("No more lives", Play.Get<string>(play.LoseLastLife(first, PlayerIndex.One), "message"));
                 play.Choose(Keys.Enter);
                 play.WaitForScreen();
                 MultiplayerScreen second = Assert.IsType<MultiplayerScreen>(play.Screen);
@@ -46,7 +37,7 @@ namespace Game.Tests
                 Assert.IsType<PlayerTwo>(Play.Get<Hero>(second.LevelManagerAccess, "player1"));
 
                 play.Choose(Keys.Enter);
-                LoseLastLife(play, second, PlayerIndex.Two);
+                play.LoseLastLife(second, PlayerIndex.Two);
                 play.Choose(Keys.Enter);
                 ResultsDialog results = play.WaitFor(() => Play.Get<Dialog>(second, "panel") as ResultsDialog);
                 Assert.Equal("Player 1 won", Play.Get<string>(results, "message"));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using App.Screens;
 using Microsoft.Xna.Framework;
@@ -50,6 +51,15 @@ namespace Game.Tests
             for (int i = 0; i < frames && found() == null; i++)
                 Frames();
             return Xunit.Assert.IsAssignableFrom<T>(found());
+        }
+
+        /// <summary>Takes the active hero's last life on an enemy and waits for the panel that follows.</summary>
+        public MessageBox2 LoseLastLife(GameplayScreen game, PlayerIndex player)
+        {
+            game.Session.GetPlayer(player).Lives = 0;
+            Enemy enemy = WaitFor(() => Entities(game).OfType<Enemy>().FirstOrDefault());
+            MoveTo(Get<Hero>(game.LevelManagerAccess, "player1"), Position(enemy));
+            return WaitFor(() => Get<Dialog>(game, "panel") as MessageBox2);
         }
 
         public MenuBase CurrentMenu => Get<MenuBase>(Screen, "current");
