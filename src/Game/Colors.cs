@@ -107,7 +107,7 @@ namespace Game
             text = "";
             foreach (string word in words)
             {
-                if (TextRenderer.font[font].GetSpriteFont().MeasureString(line + word).Length() > chars)
+                if (TextRenderer.font[font].GetSpriteFont().MeasureString(line + word).X > chars)
                 {
                     text += line + '\n';
                     line = "";

@@ -628,7 +628,7 @@ namespace Game {
                             for (int offset = 0; (offset < 3); offset = (offset + 1)) {
                                 byte above = layout[(((Width * Height) 
                                             + ((row - 1) * Width)) 
-                                            + column)];
+                                            + (column + offset))];
                                 if ((above > 0)) {
                                     this.tiles.Add(new Tile((column + offset), row, frontNames[(above - 1)], false));
                                 }

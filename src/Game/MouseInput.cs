@@ -96,7 +96,7 @@ namespace Game
 		{
 			if (button == MouseButton.WheelUp || button == MouseButton.WheelDown)
 			{
-				button = MouseButton.Middle;
+				return this.IsButtonDown(button);
 			}
 			return !this.WasDown(button) && this.IsButtonDown(button);
 		}
@@ -195,7 +195,7 @@ namespace Game
 					return button;
 				}
 			}
-			return MouseButton.Left;
+			return MouseButton.None;
 		}
 		#endregion
 		#region Strings
@@ -224,6 +224,8 @@ namespace Game
 				case "Left mouse button": return MouseButton.Left;
 				case "Right mouse button": return MouseButton.Right;
 				case "Middle mouse button": return MouseButton.Middle;
+				case "Mouse wheel up": return MouseButton.WheelUp;
+				case "Mouse wheel down": return MouseButton.WheelDown;
 				case "Extra mouse button 1": return MouseButton.Extra1;
 				case "Extra mouse button 2": return MouseButton.Extra2;
 				default: return MouseButton.None;

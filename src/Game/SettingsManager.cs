@@ -47,10 +47,10 @@ namespace Game {
       { ControlAction.P1_Down,  Keys.Down  },
       { ControlAction.P1_Left,  Keys.Left  },
       { ControlAction.P1_Right, Keys.Right },
-      { ControlAction.P2_Up,    Keys.Up    },
-      { ControlAction.P2_Down,  Keys.Down  },
-      { ControlAction.P2_Left,  Keys.Left  },
-      { ControlAction.P2_Right, Keys.Right }
+      { ControlAction.P2_Up,    Keys.W     },
+      { ControlAction.P2_Down,  Keys.S     },
+      { ControlAction.P2_Left,  Keys.A     },
+      { ControlAction.P2_Right, Keys.D     }
     };
     /// <summary>
     /// The default gamepad bindings for player actions.

@@ -35,6 +35,12 @@ namespace Game.Tests
                 Assert.IsType<ModeMenu>(play.CurrentMenu);
                 play.Choose(Keys.Escape);
                 Assert.IsType<MainMenu>(play.CurrentMenu);
+
+                // A turn of the mouse wheel hands the prompts back from the gamepad to the mouse.
+                InputManager.Gamepad.Latched = true;
+                Play.ScrollWheel(120);
+                play.Frames(2);
+                Assert.False(InputManager.Gamepad.Latched);
             }
         }
 

@@ -92,7 +92,6 @@ namespace Game.Tests
         {
             using (Play play = Play.ToMainMenu())
             {
-                SettingsManager.keyboard[ControlAction.P2_Left] = Keys.A;
                 play.Choose(Keys.Enter, Keys.Down, Keys.Down, Keys.Enter, Keys.Enter, Keys.Enter);
                 play.WaitForScreen();
                 GameplayScreen game = Assert.IsType<GameplayScreen>(play.Screen);

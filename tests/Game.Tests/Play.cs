@@ -62,6 +62,13 @@ namespace Game.Tests
             return WaitFor(() => Get<Dialog>(game, "panel") as MessageBox2);
         }
 
+        /// <summary>Turns the mouse wheel, as the platform does on a wheel event.</summary>
+        public static void ScrollWheel(int amount)
+        {
+            FieldInfo wheel = typeof(Mouse).GetField("ScrollY", BindingFlags.NonPublic | BindingFlags.Static);
+            wheel.SetValue(null, (int)wheel.GetValue(null) + amount);
+        }
+
         public MenuBase CurrentMenu => Get<MenuBase>(Screen, "current");
 
         public IPopup Popup => Get<IPopup>(Screen, "popup");

@@ -73,9 +73,9 @@ namespace Game.Tests
                 Assert.IsType<KeyboardP1Menu>(play.CurrentMenu);
                 play.Choose(Keys.Down, Keys.Enter);
                 Assert.IsType<KeyBindingItem>(play.Popup);
-                play.Choose(Keys.W);
+                play.Choose(Keys.I);
                 Assert.Null(play.Popup);
-                Assert.Equal(Keys.W, SettingsManager.keyboard[ControlAction.P1_Up]);
+                Assert.Equal(Keys.I, SettingsManager.keyboard[ControlAction.P1_Up]);
 
                 play.Choose(Keys.Down, Keys.Enter, Keys.W);
                 Assert.IsType<KeyBindingItem>(play.Popup);
@@ -86,7 +86,7 @@ namespace Game.Tests
 
                 play.Choose(Keys.Escape, Keys.Escape);
                 Assert.IsType<ControlsMenu>(play.CurrentMenu);
-                Assert.Equal(Keys.W, SettingsManager.keyboard[ControlAction.P1_Up]);
+                Assert.Equal(Keys.I, SettingsManager.keyboard[ControlAction.P1_Up]);
                 play.Choose(Keys.Down, Keys.Down, Keys.Enter);
                 Assert.Equal(Keys.Up, SettingsManager.keyboard[ControlAction.P1_Up]);
                 Assert.Equal("Controls reset to default.\n", Play.Get<string>(play.Popup, "message"));

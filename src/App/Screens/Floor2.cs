@@ -105,11 +105,11 @@ namespace App.Screens
 		public override void Update(GameplayScreen screen)
 		{
 			// bumpIndex 0 means idle; otherwise it counts up each frame and returns to 0 when it
-			// passes the table's last index.
+			// passes the table's length, once Draw has read the last entry.
 			if (bumpIndex > 0)
 			{
 				bumpIndex++;
-				if (bumpIndex > this.bumpFrames.Length - 1)
+				if (bumpIndex > this.bumpFrames.Length)
 					bumpIndex = 0;
 
 				// From the second frame on, enemies are hit every frame. The area starts bumpPos
@@ -136,7 +136,7 @@ namespace App.Screens
 				dark = (Tile.Size - (width + gap)) - Math.Abs(bumpAmount) + width;
 
 			if (bumpAmount >= gap)
-				dark = Tile.Size - bumpAmount - gap;
+				dark = Tile.Size - bumpAmount - width;
 
 			return dark;
 		}
