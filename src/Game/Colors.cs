@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using StyledFont = Game.FontSet;
 
 namespace Game
 {
@@ -33,66 +32,66 @@ namespace Game
     public static class TextRenderer
     {
         #region Static font
-        static Dictionary<StyledFont.FontSize, StyledFont> font;
+        static Dictionary<FontSet.FontSize, FontSet> font;
 
         public static void ResetFonts()
         {
-            TextRenderer.font = new Dictionary<StyledFont.FontSize, StyledFont>();
+            TextRenderer.font = new Dictionary<FontSet.FontSize, FontSet>();
         }
 
         public static void LoadFonts()
         {
             InputManager.Icons.Load();
-            TextRenderer.Initialize(StyledFont.FontSize.Small, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Small", true));
-            TextRenderer.Initialize(StyledFont.FontSize.Big, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Big", true));
-            TextRenderer.Initialize(StyledFont.FontSize.Large, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Large", true));
-            TextRenderer.Initialize(StyledFont.FontSize.Timer, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Timer", true));
-            TextRenderer.SetDefaultBorder(StyledFont.FontSize.Timer, Color.Black, true);
+            TextRenderer.Initialize(FontSet.FontSize.Small, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Small", true));
+            TextRenderer.Initialize(FontSet.FontSize.Big, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Big", true));
+            TextRenderer.Initialize(FontSet.FontSize.Large, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Large", true));
+            TextRenderer.Initialize(FontSet.FontSize.Timer, ContentLoader.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("Fonts/Timer", true));
+            TextRenderer.SetDefaultBorder(FontSet.FontSize.Timer, Color.Black, true);
         }
 
-        private static void Initialize(StyledFont.FontSize font, Microsoft.Xna.Framework.Graphics.SpriteFont spriteFont)
+        private static void Initialize(FontSet.FontSize font, Microsoft.Xna.Framework.Graphics.SpriteFont spriteFont)
         {
-            TextRenderer.font[font] = new StyledFont(spriteFont);
+            TextRenderer.font[font] = new FontSet(spriteFont);
         }
 
-        public static int MeasureWidth(StyledFont.FontSize font, string value)
+        public static int MeasureWidth(FontSet.FontSize font, string value)
         {
             return TextRenderer.font[font].GetWidth(value);
         }
 
-        public static int GetHeight(StyledFont.FontSize font)
+        public static int GetHeight(FontSet.FontSize font)
         {
             return TextRenderer.font[font].GetSize();
         }
 
-        public static void SetDefaultColor(StyledFont.FontSize font, Color color)
+        public static void SetDefaultColor(FontSet.FontSize font, Color color)
         {
             TextRenderer.font[font].defaultColor = color;
         }
 
-        public static void SetDefaultBorder(StyledFont.FontSize font, Color color, bool border = true)
+        public static void SetDefaultBorder(FontSet.FontSize font, Color color, bool border = true)
         {
             TextRenderer.font[font].defaultBorderColor = color;
             TextRenderer.font[font].defaultBorder = border;
         }
 
-        public static void SetBorderEnabled(StyledFont.FontSize font, bool border = false)
+        public static void SetBorderEnabled(FontSet.FontSize font, bool border = false)
         {
             TextRenderer.font[font].defaultBorder = border;
         }
 
-        public static void SetDefaultShadow(StyledFont.FontSize font, Color color, int shadow = 1)
+        public static void SetDefaultShadow(FontSet.FontSize font, Color color, int shadow = 1)
         {
             TextRenderer.font[font].defaultShadowColor = color;
             TextRenderer.SetShadowOffset(font, shadow);
         }
 
-        public static void SetShadowOffset(StyledFont.FontSize font, int shadow = 1)
+        public static void SetShadowOffset(FontSet.FontSize font, int shadow = 1)
         {
             TextRenderer.font[font].defaultShadow = shadow;
         }
 
-        public static void SetLineSpacing(StyledFont.FontSize font, int space)
+        public static void SetLineSpacing(FontSet.FontSize font, int space)
         {
             TextRenderer.font[font].GetSpriteFont().LineSpacing = space;
         }
@@ -100,7 +99,7 @@ namespace Game
         #endregion
         #region Private functions
 
-        private static void SplitText(StyledFont.FontSize font, ref string text, int chars)
+        private static void SplitText(FontSet.FontSize font, ref string text, int chars)
         {
             string line = "";
             string[] words = text.Split(' ');
@@ -117,7 +116,7 @@ namespace Game
             text += line;
         }
 
-        private static void CorrectParams(StyledFont.FontSize font, ref Color? color, ref int? shadow, ref Color? shadowColor, ref bool? border, ref Color? borderColor)
+        private static void CorrectParams(FontSet.FontSize font, ref Color? color, ref int? shadow, ref Color? shadowColor, ref bool? border, ref Color? borderColor)
         {
             color = color ?? TextRenderer.font[font].defaultColor;
             shadow = shadow ?? TextRenderer.font[font].defaultShadow;
@@ -151,7 +150,7 @@ namespace Game
             position = (position + offset).ToPoint().ToVector2();
         }
 
-        private static void DrawText(SpriteBatch sprite, StyledFont.FontSize font, string text, Vector2 position, Color color, int shadow, Color shadowColor, bool border, Color borderColor)
+        private static void DrawText(SpriteBatch sprite, FontSet.FontSize font, string text, Vector2 position, Color color, int shadow, Color shadowColor, bool border, Color borderColor)
         {
             for (int i = 0; i < shadow; i++)
             {
@@ -179,7 +178,7 @@ namespace Game
         public static readonly char keyOpenChar = '[';
         public static readonly char keyCloseChar = ']';
 
-        public static void DrawWrappedText(this SpriteBatch sprite, StyledFont.FontSize font, object text, Vector2 position, Alignment align = Alignment.TopLeft, Color? color = null, Color? shadowColor = null, int? shadow = null, Color? borderColor = null, bool? border = null, int wrap = 0)
+        public static void DrawWrappedText(this SpriteBatch sprite, FontSet.FontSize font, object text, Vector2 position, Alignment align = Alignment.TopLeft, Color? color = null, Color? shadowColor = null, int? shadow = null, Color? borderColor = null, bool? border = null, int wrap = 0)
         {
             string value = text
                 .ToString()
@@ -209,7 +208,7 @@ namespace Game
             DrawText(sprite, font, value, position, (Color)color, (int)shadow, (Color)shadowColor, (bool)border, (Color)borderColor);
         }
 
-        public static void DrawText(this SpriteBatch sprite, StyledFont.FontSize font, object text, Vector2 position, Alignment align = Alignment.TopLeft, Color? color = null, Color? shadowColor = null, int? shadow = null, Color? borderColor = null, bool? border = null)
+        public static void DrawText(this SpriteBatch sprite, FontSet.FontSize font, object text, Vector2 position, Alignment align = Alignment.TopLeft, Color? color = null, Color? shadowColor = null, int? shadow = null, Color? borderColor = null, bool? border = null)
         {
             string value = text
                 .ToString();
@@ -342,11 +341,11 @@ namespace Game
 
         private class KeySegment : TextSegment<string>
         {
-            StyledFont.FontSize fontName;
+            FontSet.FontSize fontName;
             float scale;
             int stringOffset;
 
-            public KeySegment(string name, StyledFont.FontSize font)
+            public KeySegment(string name, FontSet.FontSize font)
             {
                 this.name = name;
                 this.fontName = font;
