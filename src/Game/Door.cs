@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Game
 {
-	class Door : Villain
+	class Door : GameObject
 	{
 		MovingEntity.Direction facing;
 		public MovingEntity.Direction Facing() { return this.facing; }

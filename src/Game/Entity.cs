@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Game
 {
-	class Entity : Villain
+	class Entity : GameObject
 	{
 		public Entity(int x, int y) : base(x, y)
 		{

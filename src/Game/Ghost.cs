@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Game
 {
-	class Ghost : Villain
+	class Ghost : GameObject
 	{
 		private const int above = 4;
 
@@ -58,7 +58,7 @@ namespace Game
 					if (longWait)
 					{
 						longWait = false;
-						SoundManager.Enqueue(SoundEffect2.Ghost);
+						SoundManager.Enqueue(Sound.Ghost);
 						ghost.position.Y += Tile.Size * 4;
 						ghost.ChangeState(ghost.idle);
 					}

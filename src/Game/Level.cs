@@ -8,7 +8,6 @@ namespace Game {
 	using System.IO;
 
 	using App.Screens;
-	using GameObject = Villain;
 	
 	
 	internal class Level {
@@ -35,7 +34,7 @@ namespace Game {
 		
 		private List<GameObject> entities;
 		
-		private List<Floor2> floors;
+		private List<Floor> floors;
 		
 		private List<Door> spawners;
 		
@@ -73,7 +72,7 @@ namespace Game {
             this.tiles = new List<Tile>();
             this.entities = new List<GameObject>();
             this.spawners = new List<Door>();
-            this.floors = new List<Floor2>();
+            this.floors = new List<Floor>();
             this.enemyData = new List<byte>();
             this.burgerData = new List<bool>();
             this.LoadLevel(state);
@@ -186,7 +185,7 @@ namespace Game {
 		
 		public void FindSupports(Rectangle area, ref Entity first, ref Entity second) {
             bool isFirst = true;
-            foreach (Floor2 floor in this.floors) {
+            foreach (Floor floor in this.floors) {
                 if (floor.CollidesWith(null, area)) {
                     if (isFirst) {
                         first = floor;
@@ -209,7 +208,7 @@ namespace Game {
         }
 		
 		public bool IsOnFloor(Rectangle area) {
-            foreach (Floor2 floor in this.floors) {
+            foreach (Floor floor in this.floors) {
                 if (floor.CollidesWith(null, area)) {
                     return true;
                 }
@@ -221,7 +220,7 @@ namespace Game {
         }
 		
 		public bool HasFloorBelow(Rectangle area) {
-            foreach (Floor2 floor in this.floors) {
+            foreach (Floor floor in this.floors) {
                 if (floor.CollidesWith(null, new Rectangle(area.X, (area.Y + area.Height) - 1, area.Width, 1))) {
                     return true;
                 }
@@ -353,7 +352,7 @@ namespace Game {
 		}
 
 		public void UpdateLevel(GameplayScreen screen) {
-            foreach (Floor2 floor in this.floors) {
+            foreach (Floor floor in this.floors) {
                 floor.Update(screen);
             }
             int enemyCount = 0;
@@ -415,7 +414,7 @@ namespace Game {
             foreach (Door door in this.spawners) {
                 door.Draw(batch);
             }
-            foreach (Floor2 floor in this.floors) {
+            foreach (Floor floor in this.floors) {
                 floor.Draw(batch);
             }
             foreach (GameObject entity in this.entities) {
@@ -666,12 +665,12 @@ namespace Game {
                     else {
                         isEnd = false;
                     }
-                    this.entities.Add(new Floor2(objectData[entry], objectData[(entry + 1)], ((Floor2.FloorStyle)(objectData[(entry + 2)])), isEnd));
+                    this.entities.Add(new Floor(objectData[entry], objectData[(entry + 1)], ((Floor.FloorStyle)(objectData[(entry + 2)])), isEnd));
                     if ((objectData[entry] == 0)) {
-                        this.entities.Add(new Floor2((objectData[entry] - 1), objectData[(entry + 1)], ((Floor2.FloorStyle)(objectData[(entry + 2)])), false));
+                        this.entities.Add(new Floor((objectData[entry] - 1), objectData[(entry + 1)], ((Floor.FloorStyle)(objectData[(entry + 2)])), false));
                     }
                     else if ((objectData[entry] == (Width - 1))) {
-                        this.entities.Add(new Floor2((objectData[entry] + 1), objectData[(entry + 1)], ((Floor2.FloorStyle)(objectData[(entry + 2)])), false));
+                        this.entities.Add(new Floor((objectData[entry] + 1), objectData[(entry + 1)], ((Floor.FloorStyle)(objectData[(entry + 2)])), false));
                     }
                 }
                 else if ((objectData[(entry + 2)] < data_burger_start)) {
@@ -712,12 +711,12 @@ namespace Game {
                 }
             }
             foreach (GameObject entity in this.entities) {
-                Floor2 floor = entity as Floor2;
+                Floor floor = entity as Floor;
                 if ((floor != null)) {
                     this.floors.Add(floor);
                 }
             }
-            foreach (Floor2 floor in this.floors) {
+            foreach (Floor floor in this.floors) {
                 this.entities.Remove(floor);
             }
             this.ghost = new Ghost();

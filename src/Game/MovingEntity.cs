@@ -4,7 +4,7 @@ using System;
 
 namespace Game
 {
-	abstract class MovingEntity : Villain
+	abstract class MovingEntity : GameObject
 	{
 		public enum Direction
 		{

@@ -10,10 +10,10 @@ namespace Game {
     /// Prepares an empty slot for each type of sound effect, the sound queue and its delays.
     /// </summary>
     public static void Initialize() {
-      SoundManager.soundEffects = new Dictionary<SoundEffect2, SoundEffect>();
-      foreach (SoundEffect2 e in Enum.GetValues(typeof(SoundEffect2)))
+      SoundManager.soundEffects = new Dictionary<Sound, SoundEffect>();
+      foreach (Sound e in Enum.GetValues(typeof(Sound)))
                 SoundManager.soundEffects[e] = null;
-      SoundManager.queue = new List<SoundEffect2>();
+      SoundManager.queue = new List<Sound>();
       SoundManager.delay = new Timer((Program.FPS * .25f), null);
       SoundManager.longDelay = new Timer((Program.FPS * .75f), null);
     }
@@ -33,32 +33,32 @@ namespace Game {
     public static void StopMusic() { if (MediaPlayer.State == MediaState.Playing) MediaPlayer.Stop(); }
 
     public static void LoadSounds() {
-      SetSound(SoundEffect2.Bell, ContentLoader.Load<SoundEffect>(@"Sounds/Bell", false));
-      SetSound(SoundEffect2.Bump, ContentLoader.Load<SoundEffect>(@"Sounds/Bump", false));
-      SetSound(SoundEffect2.Burger, ContentLoader.Load<SoundEffect>(@"Sounds/Burger", false));
-      SetSound(SoundEffect2.Combo, ContentLoader.Load<SoundEffect>(@"Sounds/Combo", false));
-      SetSound(SoundEffect2.Death, ContentLoader.Load<SoundEffect>(@"Sounds/Death", false));
-      SetSound(SoundEffect2.Ghost, ContentLoader.Load<SoundEffect>(@"Sounds/Ghost", false));
-      SetSound(SoundEffect2.Kick, ContentLoader.Load<SoundEffect>(@"Sounds/Kick", false));
-      SetSound(SoundEffect2.LevelComplete, ContentLoader.Load<SoundEffect>(@"Sounds/LevelComplete", false));
-      SetSound(SoundEffect2.Unknown, ContentLoader.Load<SoundEffect>(@"Sounds/Unknown", false));
+      SetSound(Sound.Bell, ContentLoader.Load<SoundEffect>(@"Sounds/Bell", false));
+      SetSound(Sound.Bump, ContentLoader.Load<SoundEffect>(@"Sounds/Bump", false));
+      SetSound(Sound.Burger, ContentLoader.Load<SoundEffect>(@"Sounds/Burger", false));
+      SetSound(Sound.Combo, ContentLoader.Load<SoundEffect>(@"Sounds/Combo", false));
+      SetSound(Sound.Death, ContentLoader.Load<SoundEffect>(@"Sounds/Death", false));
+      SetSound(Sound.Ghost, ContentLoader.Load<SoundEffect>(@"Sounds/Ghost", false));
+      SetSound(Sound.Kick, ContentLoader.Load<SoundEffect>(@"Sounds/Kick", false));
+      SetSound(Sound.LevelComplete, ContentLoader.Load<SoundEffect>(@"Sounds/LevelComplete", false));
+      SetSound(Sound.Unknown, ContentLoader.Load<SoundEffect>(@"Sounds/Unknown", false));
     }
     /// <summary>
     /// Binds a loaded sound to a type of sound effect.
     /// </summary>
-    public static void SetSound(SoundEffect2 effect, SoundEffect aSound) { SoundManager.soundEffects[effect] = aSound; }
+    public static void SetSound(Sound effect, SoundEffect aSound) { SoundManager.soundEffects[effect] = aSound; }
     /// <summary>
     /// Flushes the loaded sound efx from dictionary.
     /// </summary>
     public static void UnloadSounds() {
       SoundManager.ClearQueue();
-      foreach (SoundEffect2 e in Enum.GetValues(typeof(SoundEffect2))) if (SoundManager.soundEffects[e] != null) SoundManager.soundEffects[e] = null;
+      foreach (Sound e in Enum.GetValues(typeof(Sound))) if (SoundManager.soundEffects[e] != null) SoundManager.soundEffects[e] = null;
     }
 
     /// <summary>
     /// Queues a sound.
     /// </summary>
-    public static void Enqueue(SoundEffect2 aSound) { SoundManager.queue.Add(aSound); }
+    public static void Enqueue(Sound aSound) { SoundManager.queue.Add(aSound); }
     /// <summary>
     /// Removes all queued sound.
     /// </summary>
@@ -76,10 +76,10 @@ namespace Game {
       }
     }
 
-    private static Dictionary<SoundEffect2, SoundEffect> soundEffects;
-    private static List<SoundEffect2> queue;
+    private static Dictionary<Sound, SoundEffect> soundEffects;
+    private static List<Sound> queue;
     private static Timer delay, longDelay;
     private static Song music, musicDenki;
-    private static readonly SoundEffect2[] longSounds = new SoundEffect2[] { SoundEffect2.Kick, SoundEffect2.Burger, SoundEffect2.LevelComplete };
+    private static readonly Sound[] longSounds = new Sound[] { Sound.Kick, Sound.Burger, Sound.LevelComplete };
   }
 }

@@ -15,7 +15,7 @@ namespace Game.Tests
             play.Choose(Keys.Enter, Keys.Enter, Keys.Enter);
             play.WaitForScreen();
             GameplayScreen game = Assert.IsType<GameplayScreen>(play.Screen);
-            Assert.IsType<MessageBox2>(Play.Get<Dialog>(game, "panel"));
+            Assert.IsType<MessageDialog>(Play.Get<Dialog>(game, "panel"));
             play.Choose(Keys.Enter);
             Assert.Null(Play.Get<Dialog>(game, "panel"));
             return game;
@@ -96,7 +96,7 @@ namespace Game.Tests
             using (Play play = Play.ToMainMenu())
             {
                 GameplayScreen game = StartOnePlayer(play);
-                MessageBox2 over = play.LoseLastLife(game, PlayerIndex.One);
+                MessageDialog over = play.LoseLastLife(game, PlayerIndex.One);
                 Assert.Equal("Game over", Play.Get<string>(over, "header"));
                 play.Choose(Keys.Enter);
                 play.WaitForScreen();

@@ -14,9 +14,9 @@ namespace Game.Tests
                 MenuScreen menu = Assert.IsType<MenuScreen>(play.Screen);
                 Assert.Equal(720, play.Engine.GraphicsDevice.PresentationParameters.BackBufferWidth);
                 Assert.Equal(576, play.Engine.GraphicsDevice.PresentationParameters.BackBufferHeight);
-                Assert.NotNull(Play.Get<MessageBox2>(menu, "message"));
+                Assert.NotNull(Play.Get<MessageDialog>(menu, "message"));
                 play.Choose(Keys.Enter);
-                Assert.Null(Play.Get<MessageBox2>(menu, "message"));
+                Assert.Null(Play.Get<MessageDialog>(menu, "message"));
             }
         }
 

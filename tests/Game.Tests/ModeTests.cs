@@ -58,7 +58,7 @@ namespace Game.Tests
                 play.Choose(Keys.Enter);
                 game.Session.GetPlayer(PlayerIndex.One).Lives = 1000;
                 play.Frames(Program.FPS * 181, false);
-                MessageBox2 over = Assert.IsType<MessageBox2>(Play.Get<Dialog>(game, "panel"));
+                MessageDialog over = Assert.IsType<MessageDialog>(Play.Get<Dialog>(game, "panel"));
                 Assert.Equal("Time is up", Play.Get<string>(over, "message"));
             }
         }

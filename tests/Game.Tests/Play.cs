@@ -38,12 +38,12 @@ namespace Game.Tests
 
         public ScreenBase Screen => Get<ScreenBase>(Engine, "screen");
 
-        public static List<Villain> Entities(GameplayScreen game) => Get<List<Villain>>(game.LevelManagerAccess, "entities");
+        public static List<GameObject> Entities(GameplayScreen game) => Get<List<GameObject>>(game.LevelManagerAccess, "entities");
 
-        public static Vector2 Position(Villain villain) => Get<Vector2>(villain, "position");
+        public static Vector2 Position(GameObject gameObject) => Get<Vector2>(gameObject, "position");
 
-        public static void MoveTo(Villain villain, Vector2 position) =>
-            typeof(Villain).GetField("position", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(villain, position);
+        public static void MoveTo(GameObject gameObject, Vector2 position) =>
+            typeof(GameObject).GetField("position", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gameObject, position);
 
         /// <summary>Runs frames until something is found, and returns it.</summary>
         public T WaitFor<T>(System.Func<T> found, int frames = 2000) where T : class
@@ -54,12 +54,12 @@ namespace Game.Tests
         }
 
         /// <summary>Takes the active hero's last life on an enemy and waits for the panel that follows.</summary>
-        public MessageBox2 LoseLastLife(GameplayScreen game, PlayerIndex player)
+        public MessageDialog LoseLastLife(GameplayScreen game, PlayerIndex player)
         {
             game.Session.GetPlayer(player).Lives = 0;
             Enemy enemy = WaitFor(() => Entities(game).OfType<Enemy>().FirstOrDefault());
             MoveTo(Get<Hero>(game.LevelManagerAccess, "player1"), Position(enemy));
-            return WaitFor(() => Get<Dialog>(game, "panel") as MessageBox2);
+            return WaitFor(() => Get<Dialog>(game, "panel") as MessageDialog);
         }
 
         /// <summary>Turns the mouse wheel, as the platform does on a wheel event.</summary>

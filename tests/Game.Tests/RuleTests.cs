@@ -28,7 +28,7 @@ namespace Game.Tests
 
         static void BumpFloorUnder(Play play, GameplayScreen game, Enemy enemy)
         {
-            Floor2 floor = Play.Get<List<Floor2>>(game.LevelManagerAccess, "floors").First(f => f.Bounds.Intersects(new Rectangle(enemy.Bounds.X, enemy.Bounds.Bottom - 1, enemy.Bounds.Width, 1)));
+            Floor floor = Play.Get<List<Floor>>(game.LevelManagerAccess, "floors").First(f => f.Bounds.Intersects(new Rectangle(enemy.Bounds.X, enemy.Bounds.Bottom - 1, enemy.Bounds.Width, 1)));
             floor.Hit(PlayerIndex.One, null, floor.Bounds.X);
             play.Frames(3);
         }
@@ -157,7 +157,7 @@ namespace Game.Tests
                 List<byte> beyond = Play.Get<List<byte>>(new Level(new LevelState(15, true, false)), "enemyData");
                 Assert.Equal(last.Concat(new byte[] { 2, 2 }), beyond);
                 Assert.Equal(1, Play.Get<List<byte>>(new Level(new LevelState(1, true, false)), "enemyData")[0]);
-                Assert.Equal(7, Play.Get<List<Villain>>(new Level(new LevelState(9, true, false)), "entities").OfType<PositionedBurger>().Count());
+                Assert.Equal(7, Play.Get<List<GameObject>>(new Level(new LevelState(9, true, false)), "entities").OfType<PositionedBurger>().Count());
             }
         }
 

@@ -82,7 +82,7 @@ namespace App.Screens
 		{
 			if (Strikes > 0)
 			{
-				SoundManager.Enqueue(SoundEffect2.Bell);
+				SoundManager.Enqueue(Sound.Bell);
 				Strikes--;
 				CheckBumps();
 			}

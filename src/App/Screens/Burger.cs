@@ -36,7 +36,7 @@ namespace App.Screens
 
 		protected override void PlayKickSound()
 		{
-			SoundManager.Enqueue(SoundEffect2.Burger);
+			SoundManager.Enqueue(Sound.Burger);
 		}
 
 		public override int HandleKick(MovingEntity.Direction direction, PlayerIndex playerControl, bool attackPatty = false)

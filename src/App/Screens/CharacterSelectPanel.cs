@@ -7,7 +7,7 @@ using Game;
 namespace App.Screens
 {
 	/* Character selection */
-	internal class CharacterSelectPanel : Panel2
+	internal class CharacterSelectPanel : PopupPanel
 	{
 		private const int circleSize = 49;
 		private Action onSelected;

@@ -337,7 +337,7 @@ namespace App.Screens
 																Level.RenderPos + enemy.Center + new Vector2(0, -Tile.Size / 2),
 																(int)Math.Pow(2, enemy.enemiesKilled)), enemy.killedBy);
 
-							SoundManager.Enqueue(SoundEffect2.Combo);
+							SoundManager.Enqueue(Sound.Combo);
 						}
 						if (data < 0)
 						{
@@ -507,7 +507,7 @@ namespace App.Screens
 
 		protected virtual void PlayKickSound()
 		{
-			SoundManager.Enqueue(SoundEffect2.Kick);
+			SoundManager.Enqueue(Sound.Kick);
 		}
 
 		public virtual int HandleKick(Direction direction, PlayerIndex by, bool silent = false)

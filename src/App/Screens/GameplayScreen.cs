@@ -85,7 +85,7 @@ namespace App.Screens
         description = (Session.GetPlayer(PlayerIndex.One).IsHuman() ? "Scooby" : "Shaggy") + " says";
 
       if (Session.IsBonusLevel)
-        panel = new MessageBox2(description,
+        panel = new MessageDialog(description,
                        "Grab as many snacks as you can\n" +
                        "before time runs out!",
                        startGame);
@@ -93,7 +93,7 @@ namespace App.Screens
       switch (Session.Level)
       {
         case 1:
-          panel = new MessageBox2(description,
+          panel = new MessageDialog(description,
                          "When the Strong Man is directly\n" +
                          "above you, use Arrow UP to\n" +
                          "jump up and bump him from\n" +
@@ -103,21 +103,21 @@ namespace App.Screens
                          startGame);
           break;
         case 2:
-          panel = new MessageBox2(description,
+          panel = new MessageDialog(description,
                          "Stick around too long and the\n" +
                          "real ghouls come out. Beware\n" +
                          "the ghost... he can't be flipped.",
                          startGame);
           break;
         case 3:
-          panel = new MessageBox2(description,
+          panel = new MessageDialog(description,
                          "The Robot's pretty tough for a\n" +
                          "tin can. It takes two bumps to\n" +
                          "flip him over.",
                          startGame);
           break;
         case 5:
-          panel = new MessageBox2(description,
+          panel = new MessageDialog(description,
                          "Bump the crazy Clown when his\n" +
                          "pogo stick touches the ground.\n" +
                          "Ring the bell to bump all the bad\n" +
@@ -127,14 +127,14 @@ namespace App.Screens
           break;
         case 10:
           if (!Session.IsTwoPlayer && Session as VersusLevel == null)
-            panel = new MessageBox2(description,
+            panel = new MessageDialog(description,
                            "Level 10 passcode: " + level10Code,
                            startGame);
           break;
       }
 
       if (panel == null)
-        panel = new MessageBox2(description,
+        panel = new MessageDialog(description,
                        "",
                        startGame);
     }
@@ -239,7 +239,7 @@ namespace App.Screens
 
     protected virtual void ShowGameOverPanel()
     {
-      panel = new MessageBox2("Game over",
+      panel = new MessageDialog("Game over",
                      "Zoinks! Those fairground freaks\n" +
                      "finished you off. Try Again.",
                      gameOver);
@@ -270,7 +270,7 @@ namespace App.Screens
 
         Session.TrySetRoundsLeft(LevelManagerAccess.GetBellRemaining());
 
-        SoundManager.Enqueue(SoundEffect2.LevelComplete);
+        SoundManager.Enqueue(Sound.LevelComplete);
       }
     }
 

@@ -8,7 +8,7 @@ using Game;
 namespace App.Screens
 {
 	/* Help message */
-	public class HelpPanel : Panel2
+	public class HelpPanel : PopupPanel
 	{
 		private List<string> titles;
 		private List<string> messages;

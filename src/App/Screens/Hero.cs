@@ -309,7 +309,7 @@ namespace App.Screens
 				hero.speed = -6 * (int)hero.direction;
 				hero.gravity = -7.2f;
 				hero.direction = Direction.Left;
-				SoundManager.Enqueue(SoundEffect2.Death);
+				SoundManager.Enqueue(Sound.Death);
 			}
 
 			public void Update(Hero hero, GameplayScreen screen)
@@ -416,7 +416,7 @@ namespace App.Screens
 						hero.gravity = -2.1f;
 
 						// Each side's Hit gets the other side as its neighbour and the hero's left
-						// edge as x, which Floor2 uses to place its bulge.
+						// edge as x, which Floor uses to place its bulge.
 						hero.hitLeft?.Hit(hero.PlayerIndex, hero.hitRight, hero.Bounds.X);
 						hero.hitRight?.Hit(hero.PlayerIndex, hero.hitLeft, hero.Bounds.X);
 

@@ -24,7 +24,7 @@ namespace App.Screens
     private SelectionCursor skyGamepad;
     private Timer delay;
     private TextLabel hint;
-    private MessageBox2 message;
+    private MessageDialog message;
     private Texture2D scooby;
     private Texture2D shaggy;
 
@@ -71,7 +71,7 @@ namespace App.Screens
 
     public void ShowGameHint()
     {
-      message = new MessageBox2("Game hint",
+      message = new MessageDialog("Game hint",
                        "Yikes! The freaky fairground is\n" +
                        "crawling with creeps.\n" +
                        "Bump the baddies from below to\n" +

@@ -5,7 +5,7 @@ using Game;
 namespace App.Screens
 {
 	/* Message popup */
-	internal class MessagePanel : Panel2
+	internal class MessagePanel : PopupPanel
 	{
 		private string message;
 

@@ -29,7 +29,7 @@ namespace App.Screens
     protected override void ShowLevelIntro()
     {
       if (Data.Level == 1)
-        panel = new MessageBox2("Player " + Data.ActivePlayer().ToString(), "Get ready", hidePanel);
+        panel = new MessageDialog("Player " + Data.ActivePlayer().ToString(), "Get ready", hidePanel);
     }
 
     protected override void OnLevelPassed()
@@ -47,7 +47,7 @@ namespace App.Screens
 
     protected override void ShowGameOverPanel()
     {
-      panel = new MessageBox2("Game over", "No more lives", singleFinished);
+      panel = new MessageDialog("Game over", "No more lives", singleFinished);
     }
 
     public override void Update()
@@ -60,7 +60,7 @@ namespace App.Screens
         Data.Timer().Update();
 
         if (Data.Timer().IsTimeUp())
-          panel = new MessageBox2("Game over", "Time is up", singleFinished);
+          panel = new MessageDialog("Game over", "Time is up", singleFinished);
       }
 
       base.Update();

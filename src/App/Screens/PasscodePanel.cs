@@ -7,7 +7,7 @@ using Game;
 namespace App.Screens
 {
 	/* Passcode popup */
-	internal class PasscodePanel : Panel2
+	internal class PasscodePanel : PopupPanel
 	{
 		public const int ValidPasscode1 = 1969;
 		public const int ValidPasscode2 = 2218;

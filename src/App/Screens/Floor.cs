@@ -15,7 +15,7 @@ using Game;
 
 namespace App.Screens
 {
-	class Floor2 : Entity
+	class Floor : Entity
 	{
 		public enum FloorStyle { Normal = 1, Left = 2, Right = 3, Solid = 4 }
 
@@ -51,7 +51,7 @@ namespace App.Screens
 			}
 		}
 
-		public Floor2(int x, int y, FloorStyle style, bool isEdge) : base(x, y)
+		public Floor(int x, int y, FloorStyle style, bool isEdge) : base(x, y)
 		{
 			this.style = style;
 			this.isEdge = isEdge;
@@ -63,14 +63,14 @@ namespace App.Screens
 		{
 			if (style != FloorStyle.Solid && canBeBumped)
 			{
-				// If the neighbour is a Floor2 still mid-bump, the hit is ignored. A null or
+				// If the neighbour is a Floor still mid-bump, the hit is ignored. A null or
 				// non-floor neighbour lets it through.
-				if ((other as Floor2)?.canBeBumped ?? true)
+				if ((other as Floor)?.canBeBumped ?? true)
 				{
 					bumpedBy = player;
 					bumpIndex = 1;
 
-					if (other == null || (other as Floor2)?.style == FloorStyle.Solid)
+					if (other == null || (other as Floor)?.style == FloorStyle.Solid)
 					{
 						// With no neighbour, or a solid one, the bulge starts at this tile's own
 						// left edge.
@@ -97,7 +97,7 @@ namespace App.Screens
 					// Negative offsets stay silent. When Hero hits two side-by-side tiles with its
 					// left edge, the right tile gets the negative offset, so only one sound plays.
 					if (bumpPos >= 0)
-						SoundManager.Enqueue(SoundEffect2.Bump);
+						SoundManager.Enqueue(Sound.Bump);
 				}
 			}
 		}

@@ -5,7 +5,7 @@ using System;
 
 namespace Game
 {
-	abstract class Villain
+	abstract class GameObject
 	{
 		protected const int floorHeight = 8;
 
@@ -41,7 +41,7 @@ namespace Game
 		protected bool IsOnScreen => Level.RenderPos.X + position.X + hitbox.Width > 0 && Level.RenderPos.Y + position.Y + hitbox.Height > 0
 				&& Level.RenderPos.X + position.X < WindowManager.Width && Level.RenderPos.Y + position.Y < WindowManager.Height;
 
-		public Villain(int x, int y)
+		public GameObject(int x, int y)
 		{
 			position = new Vector2(x, y) * Tile.Size;
 		}

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace Game
 {
 	/* Basic message popup */
-	public abstract class Panel2 : IPopup
+	public abstract class PopupPanel : IPopup
 	{
 		private MenuLabel name;
 		protected Rectangle frame;
@@ -21,7 +21,7 @@ namespace Game
 			_closed = value;
 		}
 		
-		public Panel2(MenuLabel name)
+		public PopupPanel(MenuLabel name)
 		{
 			this.name = name;
 		}

@@ -5,9 +5,9 @@ using Microsoft.Xna.Framework;
 
 namespace App.Screens
 {
-    internal class MessageBox2 : Dialog
+    internal class MessageDialog : Dialog
     {
-        public MessageBox2(string header, string message, Action onClose) : base(header, message, "Press SELECT to continue... ", onClose)
+        public MessageDialog(string header, string message, Action onClose) : base(header, message, "Press SELECT to continue... ", onClose)
         {
             this.frame = new Rectangle(188, (194 - message.Split(new char[]
             {

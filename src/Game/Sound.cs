@@ -1,6 +1,6 @@
 namespace Game
 {
-  public enum SoundEffect2
+  public enum Sound
   {
     Bell = 0,
     Bump = 1,
