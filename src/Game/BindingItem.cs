@@ -57,7 +57,7 @@ namespace Game
 			return "";
 		}
 
-		public override bool DrawValue(ref string mediaName, int yOffset, bool mouseOn, SpriteBatch output)
+		public override bool DrawValue(ref string text, int yOffset, bool selected, SpriteBatch output)
 		{
 			TextRenderer.DrawText(output, FontSet.FontSize.Small, GetLabel(output, yOffset+4), new Vector2(MenuScreen.StartPosition.X+13+70, yOffset+4+2), Alignment.TopLeft, Palette.ButtonFill, null, null, null, null);
 			return true;

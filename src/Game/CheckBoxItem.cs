@@ -14,7 +14,7 @@ namespace Game
         }
         private bool isChecked;
 
-        public CheckBoxItem(MenuLabel cursor, Action onPress = null, bool isChecked = false) : base(cursor, "", onPress)
+        public CheckBoxItem(MenuLabel name, Action onPress = null, bool isChecked = false) : base(name, "", onPress)
         {
             this.IsChecked = isChecked;
         }

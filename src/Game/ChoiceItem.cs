@@ -13,7 +13,7 @@ namespace Game
         public int SelectedIndex => itemNum;
         public string SelectedItem => items[itemNum];
 
-        public ChoiceItem(MenuLabel cursor, string text, string[] items, Action onPress = null) : base(cursor, text, onPress)
+        public ChoiceItem(MenuLabel name, string text, string[] items, Action onPress = null) : base(name, text, onPress)
         {
             this.items = items;
         }

@@ -329,7 +329,7 @@ namespace Game
             public IconSegment(string name)
             {
                 this.name = name;
-                this.Width = InputManager.Icons.IconCount;
+                this.Width = InputManager.Icons.IconWidth;
             }
 
             public override void Draw(SpriteBatch sprite, Vector2 position, ref int offset)
@@ -351,29 +351,29 @@ namespace Game
                 this.fontName = font;
                 this.Width = (int)TextRenderer.font[font].GetSpriteFont().MeasureString(name).X;
 
-                this.scale = (float)this.Width / InputManager.Icons.IconCount;
+                this.scale = (float)this.Width / InputManager.Icons.IconWidth;
 
                 this.stringOffset = 0;
                 if (this.scale < 0.5f)
                 {
                     this.stringOffset = (this.Width) % 2 != 0 ? 0 : 1;
-                    this.scale = 0.5f + ((float)this.stringOffset / InputManager.Icons.IconCount);
-                    this.stringOffset += ((int)(((float)InputManager.Icons.IconCount / 2) - this.Width) / 2);
+                    this.scale = 0.5f + ((float)this.stringOffset / InputManager.Icons.IconWidth);
+                    this.stringOffset += ((int)(((float)InputManager.Icons.IconWidth / 2) - this.Width) / 2);
                 }
-                this.Width = (int)Math.Round(InputManager.Icons.IconCount * (this.scale + 1));
+                this.Width = (int)Math.Round(InputManager.Icons.IconWidth * (this.scale + 1));
             }
 
             public override void Draw(SpriteBatch sprite, Vector2 position, ref int offset)
             {
                 position.X -= 16;
 
-                sprite.DrawSprite(InputManager.Icons.SpecialIconA, position + new Vector2(offset - (InputManager.Icons.IconCount / 2), 0));
-                offset += (InputManager.Icons.IconCount / 2);
-                sprite.Draw(InputManager.Icons.SpecialIconB, position + new Vector2(offset, 0), null, Color.White, 0, Vector2.Zero, new Vector2(this.scale, 1), SpriteEffects.None, 0);
+                sprite.DrawSprite(InputManager.Icons.KeyStartIcon, position + new Vector2(offset - (InputManager.Icons.IconWidth / 2), 0));
+                offset += (InputManager.Icons.IconWidth / 2);
+                sprite.Draw(InputManager.Icons.KeyMiddleIcon, position + new Vector2(offset, 0), null, Color.White, 0, Vector2.Zero, new Vector2(this.scale, 1), SpriteEffects.None, 0);
                 sprite.DrawString(TextRenderer.font[this.fontName].GetSpriteFont(), this.name, position + new Vector2(offset + this.stringOffset, 1), Palette.MessageFill, 0, Vector2.Zero, Vector2.One, SpriteEffects.None, 1);
-                offset += (int)Math.Round((double)(this.scale * InputManager.Icons.IconCount));
-                sprite.DrawSprite(InputManager.Icons.SpecialIconC, position + new Vector2(offset, 0));
-                offset += (InputManager.Icons.IconCount / 2);
+                offset += (int)Math.Round((double)(this.scale * InputManager.Icons.IconWidth));
+                sprite.DrawSprite(InputManager.Icons.KeyEndIcon, position + new Vector2(offset, 0));
+                offset += (InputManager.Icons.IconWidth / 2);
             }
         }
 
@@ -382,7 +382,7 @@ namespace Game
             public ButtonSegment(string name)
             {
                 Enum.TryParse(name, out this.name);
-                this.Width = InputManager.Icons.IconCount;
+                this.Width = InputManager.Icons.IconWidth;
             }
 
             public override void Draw(SpriteBatch sprite, Vector2 position, ref int offset)

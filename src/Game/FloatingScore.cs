@@ -41,7 +41,7 @@ namespace Game
                 );
         }
 
-        public bool IsAlive
+        public bool IsExpired
         {
             get
             {

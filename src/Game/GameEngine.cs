@@ -115,7 +115,7 @@ namespace Game
             isLoading = true;
             backgroundThread.Start();
             // This installs a MenuScreen, and the cast that follows relies on that.
-            ShowLoadingScreen();
+            ReturnToMenu();
 
             (screen as MenuScreen).ShowGameHint();
         }
@@ -154,45 +154,45 @@ namespace Game
             blackScreen.Reset();
         }
 
-        public void ShowDialog(int index, bool enabled)
+        public void StartGame(int level, bool scooby)
         {
-            SetScreen(new GameplayScreen(this, index, enabled, false));
+            SetScreen(new GameplayScreen(this, level, scooby, false));
         }
 
-        public void ShowSession(LevelState state)
+        public void StartNextLevel(LevelState state)
         {
             state.CompleteLevel();
             SetScreen(new GameplayScreen(this, state));
         }
 
-        public void ShowPauseScreen(bool enabled)
+        public void StartMultiplayerGame(bool scooby)
         {
-            SetScreen(new MultiplayerScreen(this, enabled));
+            SetScreen(new MultiplayerScreen(this, scooby));
         }
 
-        public void ShowCoopSession(VersusLevel level)
+        public void StartPlayerTwoTurn(VersusLevel level)
         {
             level.ResetGame();
             SetScreen(new MultiplayerScreen(this, level));
         }
 
-        public void ResumeCoopSession(VersusLevel level)
+        public void StartNextMultiplayerLevel(VersusLevel level)
         {
             level.CompleteLevel();
             SetScreen(new MultiplayerScreen(this, level));
         }
 
-        public void ResumeDialog(int index, bool enabled)
+        public void StartCoopGame(int level, bool scooby)
         {
-            SetScreen(new GameplayScreen(this, index, enabled, true));
+            SetScreen(new GameplayScreen(this, level, scooby, true));
         }
 
-        public void ShowLoadingScreen()
+        public void ReturnToMenu()
         {
             SetScreen(new MenuScreen(this));
         }
 
-        public void ShowSplashScreen()
+        public void StartDemo()
         {
             SetScreen(new DemoScreen(this));
         }

@@ -87,10 +87,10 @@ namespace Game
 				case GamepadButton.Back: if (state.Buttons.Back != ButtonState.Pressed) return false; break;
 				case GamepadButton.Start: if (state.Buttons.Start != ButtonState.Pressed) return false; break;
 				default:
-					return stick == DirectionStick(state.ThumbSticks.Left) ||
-						stick == DirectionStickVert(state.ThumbSticks.Right) ||
-						stick == AnalogStick(state.ThumbSticks.Left) ||
-						stick == AnalogStickVert(state.ThumbSticks.Right);
+					return stick == LeftStickHorizontal(state.ThumbSticks.Left) ||
+						stick == RightStickHorizontal(state.ThumbSticks.Right) ||
+						stick == LeftStickVertical(state.ThumbSticks.Left) ||
+						stick == RightStickVertical(state.ThumbSticks.Right);
 			}
 			return true;
 		}
@@ -156,7 +156,7 @@ namespace Game
 
 		#endregion
 		#region Sticks
-		private GamepadButton DirectionStick(Vector2 vector)
+		private GamepadButton LeftStickHorizontal(Vector2 vector)
 		{
 			if (vector.X < -sensitivity)
 			{
@@ -168,7 +168,7 @@ namespace Game
 			}
 			return GamepadButton.None;
 		}
-		private GamepadButton DirectionStickVert(Vector2 vector)
+		private GamepadButton RightStickHorizontal(Vector2 vector)
 		{
 			if (vector.X < -sensitivity)
 			{
@@ -180,7 +180,7 @@ namespace Game
 			}
 			return GamepadButton.None;
 		}
-		private GamepadButton AnalogStick(Vector2 vector)
+		private GamepadButton LeftStickVertical(Vector2 vector)
 		{
 			if (vector.Y < -sensitivity)
 			{
@@ -192,7 +192,7 @@ namespace Game
 			}
 			return GamepadButton.None;
 		}
-		private GamepadButton AnalogStickVert(Vector2 vector)
+		private GamepadButton RightStickVertical(Vector2 vector)
 		{
 			if (vector.Y < -sensitivity)
 			{

@@ -29,23 +29,23 @@ namespace Game
 		{
 			return icons.GetFrame((int)button + 25);
 		}
-		/// <summary>Gets the sprite at index 30.</summary>
-		public Texture2D SpecialIconA
+		/// <summary>Gets the left end of a key prompt, the sprite at index 30.</summary>
+		public Texture2D KeyStartIcon
 		{
 			get { return icons.GetFrame(30); }
 		}
-		/// <summary>Gets the sprite at index 31.</summary>
-		public Texture2D SpecialIconB
+		/// <summary>Gets the middle of a key prompt, stretched to the key name; the sprite at index 31.</summary>
+		public Texture2D KeyMiddleIcon
 		{
 			get { return icons.GetFrame(31); }
 		}
-		/// <summary>Gets the sprite at index 32.</summary>
-		public Texture2D SpecialIconC
+		/// <summary>Gets the right end of a key prompt, the sprite at index 32.</summary>
+		public Texture2D KeyEndIcon
 		{
 			get { return icons.GetFrame(32); }
 		}
 		/// <summary>Gets the width of the icons.</summary>
-		public int IconCount
+		public int IconWidth
 		{
 			get { return icons.FrameWidth; }
 		}

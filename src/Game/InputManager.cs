@@ -75,7 +75,7 @@ namespace Game
 		{
 			if (!Buttons.IsHolding)
 			{
-				return Keyboard.IsKeyDown2(SettingsManager.keyboard[action]) ||
+				return Keyboard.IsKeyDown(SettingsManager.keyboard[action]) ||
 					Gamepad.IsButtonDown(GamepadInput.GetPlayer1Button(action)) ||
 					Gamepad.IsButtonDown(GamepadInput.GetPlayer2Button(action));
 			}

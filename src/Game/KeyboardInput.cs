@@ -28,7 +28,7 @@ namespace Game
 		}
 		/// <summary>Determines if a key is down.</summary>
 		/// <param name="key">Key to test.</param>
-		public bool IsKeyDown2(Keys key)
+		public bool IsKeyDown(Keys key)
 		{
 			// Return if the key is down
 			return Keyboard.GetState().IsKeyDown(key);
@@ -41,7 +41,7 @@ namespace Game
 
 			foreach (Keys key in keys)
 			{
-				result |= this.IsKeyDown2(key);
+				result |= this.IsKeyDown(key);
 			}
 			return result;
 		}
@@ -57,7 +57,7 @@ namespace Game
 		public bool IsKeyPressed(Keys key)
 		{
 			// Return if the key is down and was not
-			return !this.WasDown(key) && this.IsKeyDown2(key);
+			return !this.WasDown(key) && this.IsKeyDown(key);
 		}
 		/// <summary>Determines if any of the given keys were pressed.</summary>
 		/// <param name="keys">Keys to test.</param>
@@ -76,7 +76,7 @@ namespace Game
 		public bool IsKeyReleased(Keys key)
 		{
 			// Return if the key is not down and was
-			return this.WasDown(key) && !this.IsKeyDown2(key);
+			return this.WasDown(key) && !this.IsKeyDown(key);
 		}
 		/// <summary>Determines if any keys were released.</summary>
 		/// <param name="keys">Keys to test.</param>
@@ -96,7 +96,7 @@ namespace Game
 			return (Keyboard.GetState().GetPressedKeys().Length > 0);
 		}
 		/// <summary>Determines which keys are pressed.</summary>
-		public Keys[] GetPressedKeys2()
+		public Keys[] GetPressedKeys()
 		{
 			return Keyboard.GetState().GetPressedKeys();
 		}

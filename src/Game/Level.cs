@@ -249,7 +249,7 @@ namespace Game {
             return null;
         }
 		
-		public int HitEnemiesInArea(GameplayScreen screen, Rectangle area, int position, PlayerIndex player) {
+		public int BumpEnemiesInArea(GameplayScreen screen, Rectangle area, int position, PlayerIndex player) {
             int total = 0;
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
@@ -260,7 +260,7 @@ namespace Game {
             return total;
         }
 		
-		public int? BumpEnemyAt(Rectangle area, PlayerIndex player) {
+		public int? KickEnemyAt(Rectangle area, PlayerIndex player) {
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
                 if ((enemy != null) && enemy.CollidesWith(null, area)) {
@@ -300,7 +300,7 @@ namespace Game {
             return null;
         }
 		
-		public void DrawEnemyMarkers(GameplayScreen screen) {
+		public void KickAllEnemies(GameplayScreen screen) {
             PlayerIndex player = PlayerIndex.Four;
             VersusLevel versus = screen.Session as VersusLevel;
             if (versus != null) {
@@ -320,7 +320,7 @@ namespace Game {
             }
         }
 		
-		public void NotifyEnemiesOfPosition(GameplayScreen screen) {
+		public void BumpAllEnemies(GameplayScreen screen) {
             foreach (GameObject entity in this.entities) {
                 Enemy enemy = entity as Enemy;
                 if ((enemy != null)) {
@@ -685,20 +685,20 @@ namespace Game {
                         if (versus != null) {
                             if ((((int)(kind)) == 0) 
                                 && (versus.ActivePlayer() == PlayerIndex.One)) {
-                                this.player1 = new PlayerOne(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsHuman());
+                                this.player1 = new PlayerOne(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsScooby());
                             }
                             else if (((kind == SpawnKind.Player2) 
                                         && (versus.ActivePlayer() == PlayerIndex.Two))) {
-                                this.player1 = new PlayerTwo(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsHuman());
+                                this.player1 = new PlayerTwo(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsScooby());
                             }
                         }
                         else if (((((int)(kind)) == 0) 
                                     || state.IsTwoPlayer)) {
                             if ((((int)(kind)) == 0)) {
-                                this.player1 = new PlayerOne(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsHuman());
+                                this.player1 = new PlayerOne(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsScooby());
                             }
                             else {
-                                this.player2 = new PlayerTwo(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsHuman());
+                                this.player2 = new PlayerTwo(objectData[entry], objectData[(entry + 1)], firstFlag, secondFlag, state.GetPlayer((PlayerIndex)kind).IsScooby());
                             }
                         }
                     }
@@ -757,8 +757,8 @@ namespace Game {
             return "It\'s a draw";
         }
 
-        public VersusLevel(bool twoPlayer) : 
-                base(1, twoPlayer, false) {
+        public VersusLevel(bool scooby) : 
+                base(1, scooby, false) {
             this.SetTimer(new GameTimer());
         }
 
@@ -768,9 +768,9 @@ namespace Game {
             this.Level = 1;
         }
 
-        public override bool IsPlayerEliminated(PlayerIndex player) {
+        public override bool HasPerfectLevel(PlayerIndex player) {
             return ((this.ActivePlayer() == player)
-                        && base.IsPlayerEliminated(player));
+                        && base.HasPerfectLevel(player));
         }
     }
 }
@@ -838,17 +838,17 @@ namespace Game {
         public int Lives;
         public int Score;
         public int LevelScore;
-        private bool isHuman;
+        private bool isScooby;
         private bool isDead;
         private bool isLifeLost;
         public bool DidEarnMoreThisLevel;
 
-        public bool IsHuman() {
-            return isHuman;
+        public bool IsScooby() {
+            return isScooby;
         }
 
-        private void SetHuman(bool value) {
-            isHuman = value;
+        private void SetScooby(bool value) {
+            isScooby = value;
         }
 
         public bool IsDead() {
@@ -867,8 +867,8 @@ namespace Game {
             isLifeLost = value;
         }
 
-        public PlayerStats(bool human) {
-            SetHuman(human);
+        public PlayerStats(bool scooby) {
+            SetScooby(scooby);
         }
 
         public void ResetLevelScore() {

@@ -31,35 +31,35 @@ namespace Game
         /// Sets up the level.
         /// </summary>
         /// <param name="level">The starting level.</param>
-        /// <param name="firstPlayerHuman">Whether the first player is controlled by a human.</param>
+        /// <param name="firstPlayerScooby">Whether the first player is Scooby; the second is then Shaggy.</param>
         /// <param name="twoPlayer">Whether this game has two players.</param>
-        public LevelState(int level, bool firstPlayerHuman, bool twoPlayer)
+        public LevelState(int level, bool firstPlayerScooby, bool twoPlayer)
         {
             Level = level;
             this.playerStats = new PlayerStats[2];
-            this.playerStats[0] = new PlayerStats(firstPlayerHuman);
+            this.playerStats[0] = new PlayerStats(firstPlayerScooby);
             this.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.One).Lives = 2;
             this.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.One).Score = 0;
-            this.playerStats[1] = new PlayerStats(!firstPlayerHuman);
+            this.playerStats[1] = new PlayerStats(!firstPlayerScooby);
             this.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two).Lives = 2;
             this.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two).Score = 0;
             this.IsTwoPlayer = twoPlayer;
             this.RoundsLeft = 3;
         }
 
-        public virtual bool IsPlayerEliminated(Microsoft.Xna.Framework.PlayerIndex player) => !GetPlayer(player).IsDead() && !GetPlayer(player).IsLifeLost();
+        public virtual bool HasPerfectLevel(Microsoft.Xna.Framework.PlayerIndex player) => !GetPlayer(player).IsDead() && !GetPlayer(player).IsLifeLost();
 
         public void CompleteLevel()
         {
             if (!IsBonusLevel)
             {
-                if (IsPlayerEliminated(Microsoft.Xna.Framework.PlayerIndex.One))
+                if (HasPerfectLevel(Microsoft.Xna.Framework.PlayerIndex.One))
                 {
                     GetPlayer(Microsoft.Xna.Framework.PlayerIndex.One).AddScore(
                         PerfectLevelBonus,
                         (Level <= 13));
                 }
-                if (IsPlayerEliminated(Microsoft.Xna.Framework.PlayerIndex.Two))
+                if (HasPerfectLevel(Microsoft.Xna.Framework.PlayerIndex.Two))
                 {
                     GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two).AddScore(
                         PerfectLevelBonus,

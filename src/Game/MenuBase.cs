@@ -42,7 +42,7 @@ namespace Game {
 
         public T GetItem<T> (MenuLabel k) where T : MenuItem {
             foreach(MenuItem item in items) {
-                if (item.Cursor() == k) {
+                if (item.Name() == k) {
                     T cast = item as T;
                     if (cast != null) {
                         return cast;
@@ -53,7 +53,7 @@ namespace Game {
         }
 
         protected bool IsSelectedId (MenuLabel k) {
-            return selected != -1 && items[selected].HasAction() && items[selected].Cursor() == k;
+            return selected != -1 && items[selected].HasAction() && items[selected].Name() == k;
         }
         
         public bool IsSelectedButton () {
@@ -61,7 +61,7 @@ namespace Game {
         }
         public MenuLabel GetSelectedId () {
             if (selected != -1) {
-                return items[selected].Cursor();
+                return items[selected].Name();
             }
             return MenuLabel.None;
         }
@@ -113,7 +113,7 @@ namespace Game {
         public void SelectById (MenuLabel key) {
             selected = -1;
             for (int i = 0; i < items.Count; i++) {
-                if (items[i].Cursor() == key && items[i].HasAction()) {
+                if (items[i].Name() == key && items[i].HasAction()) {
                     selected = i;
                 }
             }

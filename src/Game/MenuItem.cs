@@ -14,15 +14,15 @@ namespace Game
 
         protected Action onPress;
 
-        private MenuLabel cursor;
+        private MenuLabel name;
         private string text;
 
         public bool HasAction() => onPress != null;
-        public MenuLabel Cursor() => cursor;
+        public MenuLabel Name() => name;
 
-        public MenuItem(MenuLabel cursor, string text, Action onPress = null)
+        public MenuItem(MenuLabel name, string text, Action onPress = null)
         {
-            this.cursor = cursor;
+            this.name = name;
             this.text = text;
             this.onPress = onPress;
         }
@@ -54,7 +54,7 @@ namespace Game
             String label = this.text;
             this.DrawValue(ref label, y, selected, spriteBatch);
             TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, label, new Vector2((MenuScreen.StartPosition.X + MenuItem.ShiftX), (y + MenuItem.ShiftY)), Alignment.TopLeft, selected ? pressed ? Palette.HighlightPressedText : Palette.HighlightText : Palette.ButtonText, null, null, null, null, 0);
-            if (this.Cursor() != MenuLabel.None & selected)
+            if (this.Name() != MenuLabel.None & selected)
             {
                 SpriteBatchExtensions.DrawSprite(spriteBatch, cursorIcon, new Vector2((MenuScreen.StartPosition.X - cursorIcon.Width - 23), (y - 20)), SpriteEffects.None, null, null, 1f, 0f);
             }

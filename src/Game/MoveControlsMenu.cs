@@ -22,7 +22,7 @@ MoveControlsMenu : MenuBase {
             Move2Forward(true);
         }
 
-        private GamepadButton SelectedByte (MenuLabel k) {
+        private GamepadButton SelectedMove (MenuLabel k) {
             if (GetItem<ChoiceItem>(k).SelectedItem == InputManager.Gamepad.GetButtonPrompt(GamepadButton.RS)) { return GamepadButton.RS; }
             if (GetItem<ChoiceItem>(k).SelectedItem == InputManager.Gamepad.GetButtonPrompt(GamepadButton.DPad)) { return GamepadButton.DPad; }
             return GamepadButton.LS;
@@ -32,7 +32,7 @@ MoveControlsMenu : MenuBase {
             do {
                 if (forward) GetItem<ChoiceItem>(MenuLabel.BtnMove1).SelectNext();
                 else GetItem<ChoiceItem>(MenuLabel.BtnMove1).SelectPrevious();
-                SettingsManager.gamepad[ControlAction.P1_Move] = SelectedByte(MenuLabel.BtnMove1);
+                SettingsManager.gamepad[ControlAction.P1_Move] = SelectedMove(MenuLabel.BtnMove1);
             } while (GamepadInput.AlwaysInactive());
             SettingsManager.Save();
         }
@@ -40,7 +40,7 @@ MoveControlsMenu : MenuBase {
             do {
                 if (forward) GetItem<ChoiceItem>(MenuLabel.BtnMove2).SelectNext();
                 else GetItem<ChoiceItem>(MenuLabel.BtnMove2).SelectPrevious();
-                SettingsManager.gamepad[ControlAction.P2_Move] = SelectedByte(MenuLabel.BtnMove2);
+                SettingsManager.gamepad[ControlAction.P2_Move] = SelectedMove(MenuLabel.BtnMove2);
             } while (GamepadInput.AlwaysInactive());
             SettingsManager.Save();
         }

@@ -15,15 +15,15 @@ namespace Game
 
         public bool IsTotalReached => this.total >= this.totalTarget;
 
-        public ScoreSummary(PlayerStats player, bool bonusStage, Texture2D humanHead, Texture2D otherHead)
+        public ScoreSummary(PlayerStats player, bool bonusStage, Texture2D scoobyHead, Texture2D shaggyHead)
         {
-            if (player.IsHuman())
+            if (player.IsScooby())
             {
-                this.head = humanHead;
+                this.head = scoobyHead;
             }
             else
             {
-                this.head = otherHead;
+                this.head = shaggyHead;
             }
             this.score = player.LevelScore;
             if (bonusStage)

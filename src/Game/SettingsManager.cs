@@ -33,11 +33,11 @@ namespace Game {
     /// <summary>
     /// Gets whether the game is to be displayed full screen.
     /// </summary>
-    static bool screen = false;
+    static bool fullscreen = false;
     /// <summary>
     /// Used to scale virtual graphics to the system resolution when displayed full screen.
     /// </summary>
-    static float screenSize = 1;
+    static float scale = 1;
 
     /// <summary>
     /// The default keyboard bindings for player actions.
@@ -88,7 +88,7 @@ namespace Game {
     /// <summary>
     /// Gets the full screen setting.
     /// </summary>
-    public static bool Fullscreen { get { return screen; } private set { screen = value; } }
+    public static bool Fullscreen { get { return fullscreen; } private set { fullscreen = value; } }
 
     /// <summary>
     /// Gets whether the resolution multiplier is not a whole number.
@@ -97,7 +97,7 @@ namespace Game {
     /// <summary>
     /// Gets the resolution multiplier.
     /// </summary>
-    public static float Scale { get { return screenSize; } private set { screenSize = value; } }
+    public static float Scale { get { return scale; } private set { scale = value; } }
     /// <summary>
     /// Returns a resolution-adjusted value.
     /// </summary>

@@ -88,9 +88,9 @@ namespace Game
 			}
 		}
 
-		public override bool DrawValue(ref string mediaName, int yOffset, bool mouseOn, SpriteBatch output)
+		public override bool DrawValue(ref string text, int yOffset, bool selected, SpriteBatch output)
 		{
-			bar.FillColor = mouseOn ? Palette.HighlightText : Palette.ButtonText;
+			bar.FillColor = selected ? Palette.HighlightText : Palette.ButtonText;
 			bar.Draw(output, new Rectangle(MenuScreen.StartPosition.X+13, yOffset+1+4, 102, 22), level);
 			return true;
 		}

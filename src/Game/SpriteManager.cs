@@ -42,12 +42,12 @@ namespace Game
 
         public void UpdateScoreTexts()
         {
-            // Removes an entry when its IsAlive call returns true; the index is stepped back after
+            // Removes an entry once it has expired; the index is stepped back after
             // RemoveAt so the element that shifts into that slot is not skipped.
             for(int text = 0; text < scoreTexts.Count; text++)
             {
                 scoreTexts[text].Rise();
-                if (scoreTexts[text].IsAlive)
+                if (scoreTexts[text].IsExpired)
                 {
                     scoreTexts.RemoveAt(text--);
                 }
@@ -76,36 +76,36 @@ namespace Game
             }
         }
 
-        public void DrawPlayerHud(SpriteBatch spriteBatch, LevelState gameplayScreen)
+        public void DrawPlayerHud(SpriteBatch spriteBatch, LevelState session)
         {
             // The bar is anchored to the window bottom: its top is the window height minus the
             // texture height.
             spriteBatch.DrawSprite(background, new Vector2(0, (int)WindowManager.Height - background.Height), SpriteEffects.None, null, null, 1f, 0);
 
-            if (!gameplayScreen.IsTwoPlayer)
+            if (!session.IsTwoPlayer)
             {
                 spriteBatch.DrawSprite(onePlayer, new Vector2(128, 433), SpriteEffects.None, null, null, 1f, 0);
             }
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.Level, new Vector2(392, 435), Alignment.TopCenter, new Color?(Palette.HUDTextGreen), null, null, null, null, 0);
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.Level, new Vector2(392, 435), Alignment.TopCenter, new Color?(Palette.HUDTextGreen), null, null, null, null, 0);
 
             PlayerIndex player = PlayerIndex.One;
             // In a versus level whose active player is Two, the first slot shows player Two
             // instead of player One.
-            if(gameplayScreen is VersusLevel && (gameplayScreen as VersusLevel).ActivePlayer() == PlayerIndex.Two)
+            if(session is VersusLevel && (session as VersusLevel).ActivePlayer() == PlayerIndex.Two)
             {
                 player = PlayerIndex.Two;
             }
-            DrawIcon(spriteBatch, gameplayScreen.GetPlayer(player).IsHuman() ? scooby : shaggy, 60, gameplayScreen.GetPlayer(player).IsDead());
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(player).Lives, new Vector2(121, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+            DrawIcon(spriteBatch, session.GetPlayer(player).IsScooby() ? scooby : shaggy, 60, session.GetPlayer(player).IsDead());
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(player).Lives, new Vector2(121, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
             // Score x is 647 in single player and 287 in two-player, where 647 goes to player
             // Two's score; all HUD numbers are right-aligned at their x.
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(player).Score, new Vector2(gameplayScreen.IsTwoPlayer ? 287 : 647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(player).Score, new Vector2(session.IsTwoPlayer ? 287 : 647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
 
-            if(gameplayScreen.IsTwoPlayer)
+            if(session.IsTwoPlayer)
             {
-                DrawIcon(spriteBatch, gameplayScreen.GetPlayer(PlayerIndex.Two).IsHuman() ? scooby : shaggy, 422, gameplayScreen.GetPlayer(PlayerIndex.Two).IsDead());
-                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(PlayerIndex.Two).Lives, new Vector2(479, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
-                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, gameplayScreen.GetPlayer(PlayerIndex.Two).Score, new Vector2(647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+                DrawIcon(spriteBatch, session.GetPlayer(PlayerIndex.Two).IsScooby() ? scooby : shaggy, 422, session.GetPlayer(PlayerIndex.Two).IsDead());
+                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(PlayerIndex.Two).Lives, new Vector2(479, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(PlayerIndex.Two).Score, new Vector2(647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
             }
         }
 

@@ -12,14 +12,14 @@ namespace Game {
         public bool IsRunning { get { return started; } }
         private void SetRunning (bool value) { started = value; }
 
-        public Timer (int tick, Action ont = null) {
-            interval = tick;
-            if (ont != null) {
-                onTick = ont;
+        public Timer (int interval, Action onTick = null) {
+            this.interval = interval;
+            if (onTick != null) {
+                this.onTick = onTick;
                 Start();
             }
         }
-        public Timer (float i, Action ont = null) : this((int)i, ont) { 
+        public Timer (float interval, Action onTick = null) : this((int)interval, onTick) { 
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace Game.Tests
         {
             using (Play play = Play.ToMainMenu())
             {
-                play.Engine.ShowDialog(4, true);
+                play.Engine.StartGame(4, true);
                 play.WaitForScreen();
                 GameplayScreen game = Assert.IsType<GameplayScreen>(play.Screen);
                 play.Choose(Keys.Enter);

@@ -52,7 +52,7 @@ namespace Game.Tests
         {
             using (Play play = Play.ToMainMenu())
             {
-                play.Engine.ShowPauseScreen(true);
+                play.Engine.StartMultiplayerGame(true);
                 play.WaitForScreen();
                 GameplayScreen game = Assert.IsType<MultiplayerScreen>(play.Screen);
                 play.Choose(Keys.Enter);
@@ -75,8 +75,8 @@ namespace Game.Tests
             Assert.False(versus.IsGameOver);
             versus.GetPlayer(PlayerIndex.One).Lives = 0;
             Assert.True(versus.IsGameOver);
-            Assert.True(versus.IsPlayerEliminated(PlayerIndex.One));
-            Assert.False(versus.IsPlayerEliminated(PlayerIndex.Two));
+            Assert.True(versus.HasPerfectLevel(PlayerIndex.One));
+            Assert.False(versus.HasPerfectLevel(PlayerIndex.Two));
 
             versus.Level = 3;
             versus.ResetGame();

@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         static GameplayScreen StartLevel(Play play, int level)
         {
-            play.Engine.ShowDialog(level, true);
+            play.Engine.StartGame(level, true);
             play.WaitForScreen();
             play.Choose(Keys.Enter);
             return Assert.IsType<GameplayScreen>(play.Screen);

@@ -23,7 +23,7 @@ namespace App.Screens
 		private bool multi;
 		private bool confirm;
 
-		public bool IsShaggySelected()
+		public bool IsScoobySelected()
 		{
 			return characterToggle;
 		}

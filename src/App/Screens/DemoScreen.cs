@@ -30,7 +30,7 @@ namespace App.Screens {
 
       this.timerDemo.Tick();
       if (!this.timerDemo.IsRunning || Game.InputManager.IsBackPressed() || Game.InputManager.IsHelpPressed())
-        { Game.InputManager.Buttons.Release(); this.engine.ShowLoadingScreen(); return; }
+        { Game.InputManager.Buttons.Release(); this.engine.ReturnToMenu(); return; }
       else if (!this.timerAction.IsRunning) {
         switch (this.action) {
           case DemoStep.Start: Game.InputManager.Buttons.Press(Game.ControlAction.P1_Left);  this.Schedule(15);  break;

@@ -325,7 +325,7 @@ namespace App.Screens
 				int? value = 0;
 				while (value != null)
 				{
-					value = screen.LevelManagerAccess.BumpEnemyAt(enemy.Bounds, enemy.killedBy);
+					value = screen.LevelManagerAccess.KickEnemyAt(enemy.Bounds, enemy.killedBy);
 					if (value != null)
 					{
 						int data = value.Value;

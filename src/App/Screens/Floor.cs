@@ -116,7 +116,7 @@ namespace App.Screens
 				// pixels in for a positive offset, reaches 4 pixels above the tile and is narrowed
 				// by the absolute offset. The returned count is credited to bumpedBy.
 				if (bumpIndex > 1)
-					screen.AwardPointCount(screen.LevelManagerAccess.HitEnemiesInArea(screen, new Rectangle(Bounds.X + (bumpPos > 0 ? bumpPos : 0), Bounds.Y - 4, Bounds.Width + (bumpPos < 0 ? bumpPos : -bumpPos), Bounds.Height), Bounds.X + bumpPos, bumpedBy), bumpedBy);
+					screen.AwardPointCount(screen.LevelManagerAccess.BumpEnemiesInArea(screen, new Rectangle(Bounds.X + (bumpPos > 0 ? bumpPos : 0), Bounds.Y - 4, Bounds.Width + (bumpPos < 0 ? bumpPos : -bumpPos), Bounds.Height), Bounds.X + bumpPos, bumpedBy), bumpedBy);
 			}
 
 			// Set after the step above, so a tile accepts a new bump only once its animation is

@@ -44,7 +44,7 @@ namespace App.Screens
 
 		protected override void Commit()
 		{
-			SettingsManager.gamepad[InputManager.ToAction(Cursor())] = currentGamepadButton;
+			SettingsManager.gamepad[InputManager.ToAction(Name())] = currentGamepadButton;
 		}
 
 		protected override string GetLabel(SpriteBatch output, int yc)

@@ -33,11 +33,11 @@ namespace App.Screens
     #endregion
     #region Constructors
 
-    public GameplayScreen(GameEngine engine, int level, bool coop, bool lanranex) : base(engine)
+    public GameplayScreen(GameEngine engine, int level, bool scooby, bool twoPlayer) : base(engine)
     {
       Name = "game";
 
-      Session = new LevelState(level, coop, lanranex);
+      Session = new LevelState(level, scooby, twoPlayer);
     }
 
     public GameplayScreen(GameEngine engine, LevelState session) : base(engine)
@@ -59,7 +59,7 @@ namespace App.Screens
       nextLevelTimer = new Timer(Program.FPS * 3.4f, nextLevel);
       nextLevelTimer.Stop();
 
-      clearLevelTimer = new Timer(Program.FPS * 2.25f, clearSnax);
+      clearLevelTimer = new Timer(Program.FPS * 2.25f, kickRemainingEnemies);
       clearLevelTimer.Stop();
 
       ShowLevelIntro();
@@ -82,7 +82,7 @@ namespace App.Screens
           description = "Both players get ready";
       }
       else
-        description = (Session.GetPlayer(PlayerIndex.One).IsHuman() ? "Scooby" : "Shaggy") + " says";
+        description = (Session.GetPlayer(PlayerIndex.One).IsScooby() ? "Scooby" : "Shaggy") + " says";
 
       if (Session.IsBonusLevel)
         panel = new MessageDialog(description,
@@ -158,11 +158,11 @@ namespace App.Screens
       SoundManager.ClearQueue();
     }
 
-    private void clearSnax()
+    private void kickRemainingEnemies()
     {
       clearLevelTimer.Stop();
 
-      LevelManagerAccess.DrawEnemyMarkers(this);
+      LevelManagerAccess.KickAllEnemies(this);
     }
 
     #region ScreenBase members
@@ -247,12 +247,12 @@ namespace App.Screens
 
     private void gameOver()
     {
-      engine.ShowLoadingScreen();
+      engine.ReturnToMenu();
     }
 
     protected virtual void OnLevelPassed()
     {
-      engine.ShowSession(Session);
+      engine.StartNextLevel(Session);
     }
 
     public void CompleteLevel()
@@ -318,7 +318,7 @@ namespace App.Screens
         if (InputManager.IsBackPressed())
         {
           InputManager.Mouse.Enabled = true;
-          engine.ShowLoadingScreen();
+          engine.ReturnToMenu();
           return;
         }
       }

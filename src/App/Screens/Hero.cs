@@ -420,9 +420,9 @@ namespace App.Screens
 						hero.hitLeft?.Hit(hero.PlayerIndex, hero.hitRight, hero.Bounds.X);
 						hero.hitRight?.Hit(hero.PlayerIndex, hero.hitLeft, hero.Bounds.X);
 
-						// Striking a bell also calls the level manager's NotifyEnemiesOfPosition.
+						// Striking a bell also bumps every enemy in the level.
 						if (hero.hitLeft is Bell || hero.hitRight is Bell)
-							screen.LevelManagerAccess.NotifyEnemiesOfPosition(screen);
+							screen.LevelManagerAccess.BumpAllEnemies(screen);
 
 						hero.bumpEffect = bumpEffectLength;
 						hero.UseLowerHitbox();

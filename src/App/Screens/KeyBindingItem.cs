@@ -53,7 +53,7 @@ namespace App.Screens
 			}
 			else if(InputManager.Keyboard.HasAnyKeyDown())
 			{
-				Keys[] pressedKeys = InputManager.Keyboard.GetPressedKeys2();
+				Keys[] pressedKeys = InputManager.Keyboard.GetPressedKeys();
 				Keys key = pressedKeys[0];
 				if(pressedKeys.Length > 1 && Array.IndexOf(pressedKeys, Keys.RightAlt) > -1)
 				{
@@ -74,7 +74,7 @@ namespace App.Screens
 
 		protected override void Commit()
 		{
-			SettingsManager.keyboard[InputManager.ToAction(Cursor())] = currentKey;
+			SettingsManager.keyboard[InputManager.ToAction(Name())] = currentKey;
 		}
 
 		protected override string GetLabel(SpriteBatch output, int yc)

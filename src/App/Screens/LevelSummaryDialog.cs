@@ -15,16 +15,16 @@ namespace App.Screens
         private Timer showContinue;
         private bool isBonusStage;
 
-        public LevelSummaryDialog(LevelState level, Texture2D humanHead, Texture2D otherHead, Action onClose) : base(
+        public LevelSummaryDialog(LevelState level, Texture2D scoobyHead, Texture2D shaggyHead, Action onClose) : base(
             "Congratulations" + (level.IsTwoPlayer ? " Guys!\n    " : "!\n") + "Level " + level.Level + " complete", "", "Press SELECT To Continue", onClose)
         {
             this.frame = new Rectangle(109, 100, 500, 318);
             this.isBonusStage = level.IsBonusLevel;
             VersusLevel versusLevel = level as VersusLevel;
-            this.summaryP1 = new ScoreSummary(level.GetPlayer(versusLevel != null ? versusLevel.ActivePlayer() : Microsoft.Xna.Framework.PlayerIndex.One), this.isBonusStage, humanHead, otherHead);
+            this.summaryP1 = new ScoreSummary(level.GetPlayer(versusLevel != null ? versusLevel.ActivePlayer() : Microsoft.Xna.Framework.PlayerIndex.One), this.isBonusStage, scoobyHead, shaggyHead);
             if (level.IsTwoPlayer)
             {
-                this.summaryP2 = new ScoreSummary(level.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two), level.IsBonusLevel, humanHead, otherHead);
+                this.summaryP2 = new ScoreSummary(level.GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two), level.IsBonusLevel, scoobyHead, shaggyHead);
             }
             this.showLevelScore = new Timer(Program.FPS * 0.4f, null);
             this.showBonus = new Timer(Program.FPS * 0.8f, null);

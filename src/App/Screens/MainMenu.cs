@@ -7,7 +7,7 @@ MainMenu : MenuBase {
         : base(engine, menu){
             AddItem(new MenuItem(MenuLabel.Play, "Play", Play));
             AddItem(new MenuItem(MenuLabel.Passcode, "Passcode", menu.ShowPasscodeDialog));
-            AddItem(new MenuItem(MenuLabel.Demo, "Demo", engine.ShowSplashScreen));
+            AddItem(new MenuItem(MenuLabel.Demo, "Demo", engine.StartDemo));
             AddItem(new MenuItem(MenuLabel.Settings, "Settings", Controls));
             AddItem(new MenuItem(MenuLabel.Help, "Help", Help));
         }

@@ -314,17 +314,17 @@ namespace App.Screens
 
     private void setAndLoad()
     {
-      engine.ShowDialog(level, (popup as CharacterSelectPanel).IsShaggySelected());
+      engine.StartGame(level, (popup as CharacterSelectPanel).IsScoobySelected());
     }
 
     private void setAndStartMulti()
     {
-      engine.ShowPauseScreen((popup as CharacterSelectPanel).IsShaggySelected());
+      engine.StartMultiplayerGame((popup as CharacterSelectPanel).IsScoobySelected());
     }
 
     private void setAndStartCoop()
     {
-      engine.ResumeDialog(level, (popup as CharacterSelectPanel).IsShaggySelected());
+      engine.StartCoopGame(level, (popup as CharacterSelectPanel).IsScoobySelected());
     }
 
     #endregion

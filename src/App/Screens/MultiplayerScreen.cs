@@ -18,7 +18,7 @@ namespace App.Screens
     #endregion
     #region Constructors
 
-    public MultiplayerScreen(GameEngine engine, bool coop) : this(engine, new VersusLevel(coop)) {}
+    public MultiplayerScreen(GameEngine engine, bool scooby) : this(engine, new VersusLevel(scooby)) {}
     public MultiplayerScreen(GameEngine engine, VersusLevel session) : base(engine, session)
     {
       Name = "multiplayer";
@@ -34,15 +34,15 @@ namespace App.Screens
 
     protected override void OnLevelPassed()
     {
-      engine.ResumeCoopSession(Data);
+      engine.StartNextMultiplayerLevel(Data);
     }
 
     private void singleFinished()
     {
       if (Data.ActivePlayer() == PlayerIndex.One)
-        engine.ShowCoopSession(Data);
+        engine.StartPlayerTwoTurn(Data);
       else
-        panel = new ResultsDialog(Data, engine.ShowLoadingScreen);
+        panel = new ResultsDialog(Data, engine.ReturnToMenu);
     }
 
     protected override void ShowGameOverPanel()
