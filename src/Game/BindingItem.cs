@@ -59,7 +59,7 @@ namespace Game
 
 		public override bool DrawValue(ref string text, int yOffset, bool selected, SpriteBatch output)
 		{
-			TextRenderer.DrawText(output, FontSet.FontSize.Small, GetLabel(output, yOffset+4), new Vector2(MenuScreen.StartPosition.X+13+70, yOffset+4+2), Alignment.TopLeft, Palette.ButtonFill, null, null, null, null);
+			TextRenderer.DrawText(output, FontSet.FontSize.Small, GetLabel(output, yOffset+ShiftY), new Vector2(MenuScreen.StartPosition.X+ShiftX+70, yOffset+ShiftY+2), Alignment.TopLeft, Palette.ButtonFill, null, null, null, null);
 			return true;
 		}
 

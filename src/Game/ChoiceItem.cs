@@ -70,7 +70,7 @@ namespace Game
             TextRenderer.DrawText(spriteBatch,
                 FontSet.FontSize.Big,
                 ((text == "" ? "" : " ") + this.items[this.itemNum]),
-                new Vector2(MenuScreen.StartPosition.X + 13 + ((text == "" ? 0 : 80)), y + 4),
+                new Vector2(MenuScreen.StartPosition.X + ShiftX + ((text == "" ? 0 : 80)), y + ShiftY),
                 Alignment.TopLeft,
                 null,
                 null,

@@ -371,7 +371,7 @@ namespace Game
                 offset += (InputManager.Icons.IconWidth / 2);
                 sprite.Draw(InputManager.Icons.KeyMiddleIcon, position + new Vector2(offset, 0), null, Color.White, 0, Vector2.Zero, new Vector2(this.scale, 1), SpriteEffects.None, 0);
                 sprite.DrawString(TextRenderer.font[this.fontName].GetSpriteFont(), this.name, position + new Vector2(offset + this.stringOffset, 1), Palette.MessageFill, 0, Vector2.Zero, Vector2.One, SpriteEffects.None, 1);
-                offset += (int)Math.Round((double)(this.scale * InputManager.Icons.IconWidth));
+                offset += (int)Math.Round(this.scale * InputManager.Icons.IconWidth);
                 sprite.DrawSprite(InputManager.Icons.KeyEndIcon, position + new Vector2(offset, 0));
                 offset += (InputManager.Icons.IconWidth / 2);
             }

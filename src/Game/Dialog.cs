@@ -42,7 +42,7 @@ namespace Game
 
         protected void DrawDivider(SpriteBatch spriteBatch, int x, int y, int width)
         {
-            Primitives.DrawLine(spriteBatch, (float)x, (float)y, (float)(x + width), (float)y, Palette.MessageOutline, 3);
+            Primitives.DrawLine(spriteBatch, x, y, x + width, y, Palette.MessageOutline, 3);
         }
     }
 }

@@ -233,7 +233,7 @@ namespace Game
         {
             // In fullscreen the scaled frame is centred. With a 1920-wide display and a scaled
             // width of 1600, x = 960 - 800 = 160. When windowed it draws at the origin.
-            Vector2 position = SettingsManager.Fullscreen ? new Vector2(WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled((decimal)WindowManager.Width) / 2, WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled((decimal)WindowManager.Height) / 2) : Vector2.Zero;
+            Vector2 position = SettingsManager.Fullscreen ? new Vector2(WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled(WindowManager.Width) / 2, WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled(WindowManager.Height) / 2) : Vector2.Zero;
             if (screen.IsRunning || isLoading)
             {
                 // While the fade runs, it is drawn alone at the same offset in place of the

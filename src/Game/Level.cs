@@ -271,7 +271,7 @@ namespace Game {
                     }
                 }
             }
-            return default(global::System.Nullable<int>);
+            return null;
         }
 		
 		public Enemy FindLiveEnemy(Rectangle area) {
@@ -288,7 +288,7 @@ namespace Game {
             if (this.ghost.CollidesWith(null, area)) {
                 return ((int)(this.ghost.Center.X));
             }
-            return default(global::System.Nullable<int>);
+            return null;
         }
 		
 		public Door FindReadySpawner(Rectangle area) {
@@ -826,7 +826,7 @@ namespace Game {
 
 		public void Draw(SpriteBatch batch)
 		{
-			TextRenderer.DrawWrappedText(batch, FontSet.FontSize.Big, this.TimeText(), new Vector2((float)(WindowManager.Center - 9), 16f), Alignment.TopCenter, null, null, null, null, null, 0);
+			TextRenderer.DrawWrappedText(batch, FontSet.FontSize.Big, this.TimeText(), new Vector2(WindowManager.Center - 9, 16f), Alignment.TopCenter, null, null, null, null, null, 0);
 		}
 	}
 }
@@ -878,7 +878,7 @@ namespace Game {
         }
 
         public void AddScore(int points, bool allowExtraLife) {
-            if (allowExtraLife && ((Score / 50000) != ((Score + points) / 50000))) Lives++;
+            if (allowExtraLife && ((Score / LevelState.ExtraLifeScoreTarget) != ((Score + points) / LevelState.ExtraLifeScoreTarget))) Lives++;
             Score += points;
             LevelScore += points;
         }

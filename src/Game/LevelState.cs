@@ -17,7 +17,7 @@ namespace Game
 
         public PlayerStats GetPlayer(Microsoft.Xna.Framework.PlayerIndex player) => playerStats[(int)player];
 
-        public bool IsBonusLevel => Level <= 13 && (Level + 1) % 5 == 0;
+        public bool IsBonusLevel => Level <= Game.Level.MaxLevel && (Level + 1) % 5 == 0;
 
         public virtual bool IsGameOver => GetPlayer(Microsoft.Xna.Framework.PlayerIndex.One).Lives <= 0 && (!IsTwoPlayer || !(GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two).Lives > 0));
 
@@ -57,13 +57,13 @@ namespace Game
                 {
                     GetPlayer(Microsoft.Xna.Framework.PlayerIndex.One).AddScore(
                         PerfectLevelBonus,
-                        (Level <= 13));
+                        (Level <= Game.Level.MaxLevel));
                 }
                 if (HasPerfectLevel(Microsoft.Xna.Framework.PlayerIndex.Two))
                 {
                     GetPlayer(Microsoft.Xna.Framework.PlayerIndex.Two).AddScore(
                         PerfectLevelBonus,
-                        (Level <= 13));
+                        (Level <= Game.Level.MaxLevel));
                 }
             }
             else
@@ -87,7 +87,7 @@ namespace Game
 
         public void AwardScore(int points, Microsoft.Xna.Framework.PlayerIndex player)
         {
-            GetPlayer(player).AddScore(points, Level <= 13);
+            GetPlayer(player).AddScore(points, Level <= Game.Level.MaxLevel);
         }
 
         public void TrySetRoundsLeft(int rounds)

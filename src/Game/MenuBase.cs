@@ -19,7 +19,7 @@ namespace Game {
         public int GetItemCount () { return items.Count; }
 
         private int GetStartOffset () {
-            return (MaxItems - items.Count) * 33 - 1;
+            return (MaxItems - items.Count) * MenuItem.Height - 1;
         }
 
         public MenuBase (GameEngine engine, MenuScreen menu) {
@@ -123,8 +123,8 @@ namespace Game {
             if (InputManager.Mouse.Position.X > 0 && InputManager.Mouse.Position.X < WindowManager.Width) {
                 selected = -1;
                 for (int i = 0; i < items.Count; i++) {
-                    if (items[i].HasAction() && InputManager.Mouse.Position.Y > MenuScreen.StartPosition.Y + (i * 33) + GetStartOffset()
-                                           && InputManager.Mouse.Position.Y < MenuScreen.StartPosition.Y + ((i + 1) * 33) + GetStartOffset()) {
+                    if (items[i].HasAction() && InputManager.Mouse.Position.Y > MenuScreen.StartPosition.Y + (i * MenuItem.Height) + GetStartOffset()
+                                           && InputManager.Mouse.Position.Y < MenuScreen.StartPosition.Y + ((i + 1) * MenuItem.Height) + GetStartOffset()) {
                         selected = i;
                     }
                 }
@@ -155,7 +155,7 @@ namespace Game {
 
         public void DrawItems (SpriteBatch spriteBatch, Texture2D texture, bool scanlines) {
             for (int i = 0; i < items.Count; i++) {
-                items[i].Draw(spriteBatch, texture, MenuScreen.StartPosition.Y + (i * 33) + GetStartOffset(), i == selected, scanlines);
+                items[i].Draw(spriteBatch, texture, MenuScreen.StartPosition.Y + (i * MenuItem.Height) + GetStartOffset(), i == selected, scanlines);
             }
         }
 

@@ -19,15 +19,15 @@ namespace Game
 			{
 				if (!SettingsManager.Fullscreen)
 				{
-					return new Point(SettingsManager.ToUnscaled((decimal)Mouse.GetState().Position.X),
-						SettingsManager.ToUnscaled((decimal)Mouse.GetState().Position.Y));
+					return new Point(SettingsManager.ToUnscaled(Mouse.GetState().Position.X),
+						SettingsManager.ToUnscaled(Mouse.GetState().Position.Y));
 				}
 				else
 				{
-					return new Point(SettingsManager.ToUnscaled((decimal)(Mouse.GetState().Position.X -
-						(WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled((decimal)WindowManager.Center)))),
-						SettingsManager.ToUnscaled((decimal)(Mouse.GetState().Position.Y -
-						(WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled((decimal)WindowManager.Middle)))));
+					return new Point(SettingsManager.ToUnscaled(Mouse.GetState().Position.X -
+						(WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled(WindowManager.Center))),
+						SettingsManager.ToUnscaled(Mouse.GetState().Position.Y -
+						(WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled(WindowManager.Middle))));
 				}
 			}
 			private set { }
@@ -152,16 +152,16 @@ namespace Game
 			if (!SettingsManager.Fullscreen)
 			{
 				// Set the position
-				Mouse.SetPosition(SettingsManager.ToScaled((decimal)positionX),
-					SettingsManager.ToScaled((decimal)positionY));
+				Mouse.SetPosition(SettingsManager.ToScaled(positionX),
+					SettingsManager.ToScaled(positionY));
 			}
 			else
 			{
 				// Set the position
-				Mouse.SetPosition(SettingsManager.ToScaled((decimal)positionX) +
-					WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled((decimal)WindowManager.Width) / 2,
-					SettingsManager.ToScaled((decimal)positionY) +
-					WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled((decimal)WindowManager.Height) / 2);
+				Mouse.SetPosition(SettingsManager.ToScaled(positionX) +
+					WindowManager.SystemResolution.Width / 2 - SettingsManager.ToScaled(WindowManager.Width) / 2,
+					SettingsManager.ToScaled(positionY) +
+					WindowManager.SystemResolution.Height / 2 - SettingsManager.ToScaled(WindowManager.Height) / 2);
 			}
 		}
 		#endregion

@@ -32,7 +32,7 @@ namespace Game
             }
             else
             {
-                this.bonus = (player.IsLifeLost() ? 0 : 5000);
+                this.bonus = (player.IsLifeLost() ? 0 : LevelState.PerfectLevelBonus);
             }
             this.totalTarget = this.score + this.bonus;
             this.currentDigit = 1;
@@ -50,11 +50,11 @@ namespace Game
             }
             if (IntExtensions.DigitAt(this.total, this.currentDigit) != IntExtensions.DigitAt(this.totalTarget, this.currentDigit))
             {
-                this.total += (int)Math.Pow(10.0, (double)(this.currentDigit - 1));
+                this.total += (int)Math.Pow(10.0, this.currentDigit - 1);
                 return;
             }
             this.currentDigit++;
-            this.total += (int)Math.Pow(10.0, (double)(this.currentDigit - 1));
+            this.total += (int)Math.Pow(10.0, this.currentDigit - 1);
         }
 
         public void SkipToTotal()
@@ -64,7 +64,7 @@ namespace Game
 
         public void Draw(SpriteBatch spriteBatch, int x, int y, bool showAll, bool showScore, bool showBonus, bool showTotal)
         {
-            SpriteBatchExtensions.DrawSprite(spriteBatch, this.head, new Vector2((float)(x + 300), (float)(y + 55)), SpriteEffects.None, null, null, 1f, 0f);
+            SpriteBatchExtensions.DrawSprite(spriteBatch, this.head, new Vector2(x + 300, y + 55), SpriteEffects.None, null, null, 1f, 0f);
             if (showScore | showAll)
             {
                 TextRenderer.DrawWrappedText(spriteBatch,

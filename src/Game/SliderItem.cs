@@ -54,10 +54,10 @@ namespace Game
 				SetClosed(true);
 				return;
 			}
-			int newLevel = Math.Min(Math.Max(InputManager.Mouse.Position.X-MenuScreen.StartPosition.X-13 - 1, 0), 100);
+			int newLevel = Math.Min(Math.Max(InputManager.Mouse.Position.X-MenuScreen.StartPosition.X-ShiftX - 1, 0), 100);
 			if((int)level != newLevel)
 			{
-				level = (Percentage)newLevel;
+				level = newLevel;
 				if(onDrag != null)
 				{
 					onDrag.Invoke();
@@ -67,12 +67,12 @@ namespace Game
 
 		public void SetValue(int value)
 		{
-			level = (Percentage)value;
+			level = value;
 		}
 
 		public override void Increment()
 		{
-			level = (Percentage)((int)level+10);
+			level = (int)level+10;
 			if(onDrag != null)
 			{
 				onDrag.Invoke();
@@ -81,7 +81,7 @@ namespace Game
 
 		public override void Decrement()
 		{
-			level = (Percentage)((int)level-10);
+			level = (int)level-10;
 			if(onDrag != null)
 			{
 				onDrag.Invoke();
@@ -91,7 +91,7 @@ namespace Game
 		public override bool DrawValue(ref string text, int yOffset, bool selected, SpriteBatch output)
 		{
 			bar.FillColor = selected ? Palette.HighlightText : Palette.ButtonText;
-			bar.Draw(output, new Rectangle(MenuScreen.StartPosition.X+13, yOffset+1+4, 102, 22), level);
+			bar.Draw(output, new Rectangle(MenuScreen.StartPosition.X+ShiftX, yOffset+1+ShiftY, 102, 22), level);
 			return true;
 		}
 

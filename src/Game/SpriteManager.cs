@@ -86,7 +86,7 @@ namespace Game
             {
                 spriteBatch.DrawSprite(onePlayer, new Vector2(128, 433), SpriteEffects.None, null, null, 1f, 0);
             }
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.Level, new Vector2(392, 435), Alignment.TopCenter, new Color?(Palette.HUDTextGreen), null, null, null, null, 0);
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.Level, new Vector2(392, 435), Alignment.TopCenter, Palette.HUDTextGreen, null, null, null, null, 0);
 
             PlayerIndex player = PlayerIndex.One;
             // In a versus level whose active player is Two, the first slot shows player Two
@@ -96,16 +96,16 @@ namespace Game
                 player = PlayerIndex.Two;
             }
             DrawIcon(spriteBatch, session.GetPlayer(player).IsScooby() ? scooby : shaggy, 60, session.GetPlayer(player).IsDead());
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(player).Lives, new Vector2(121, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(player).Lives, new Vector2(121, 435), Alignment.TopRight, Palette.HUDTextYellow, null, null, null, null, 0);
             // Score x is 647 in single player and 287 in two-player, where 647 goes to player
             // Two's score; all HUD numbers are right-aligned at their x.
-            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(player).Score, new Vector2(session.IsTwoPlayer ? 287 : 647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+            TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(player).Score, new Vector2(session.IsTwoPlayer ? 287 : 647, 435), Alignment.TopRight, Palette.HUDTextYellow, null, null, null, null, 0);
 
             if(session.IsTwoPlayer)
             {
                 DrawIcon(spriteBatch, session.GetPlayer(PlayerIndex.Two).IsScooby() ? scooby : shaggy, 422, session.GetPlayer(PlayerIndex.Two).IsDead());
-                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(PlayerIndex.Two).Lives, new Vector2(479, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
-                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(PlayerIndex.Two).Score, new Vector2(647, 435), Alignment.TopRight, new Color?(Palette.HUDTextYellow), null, null, null, null, 0);
+                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(PlayerIndex.Two).Lives, new Vector2(479, 435), Alignment.TopRight, Palette.HUDTextYellow, null, null, null, null, 0);
+                TextRenderer.DrawWrappedText(spriteBatch, FontSet.FontSize.Big, session.GetPlayer(PlayerIndex.Two).Score, new Vector2(647, 435), Alignment.TopRight, Palette.HUDTextYellow, null, null, null, null, 0);
             }
         }
 

@@ -78,10 +78,10 @@ namespace App.Screens
 
         private void DrawDoubleArrow(SpriteBatch spriteBatch, Vector2 position, int length)
         {
-            Primitives.DrawLineAtAngle(spriteBatch, position, (float)length, 0f, Palette.MessageOutline, 3);
-            Primitives.DrawLineAtAngle(spriteBatch, position + new Vector2(0f, 7f), (float)length, 0f, Palette.MessageOutline, 3);
-            Primitives.DrawLineBetween(spriteBatch, position + new Vector2((float)(length + 6), 6f), position + new Vector2((float)(length - 1), 10f), Palette.MessageOutline, 2);
-            Primitives.DrawLineBetween(spriteBatch, position + new Vector2((float)(length - 1), 0f), position + new Vector2((float)(length + 6), 4f), Palette.MessageOutline, 2);
+            Primitives.DrawLineAtAngle(spriteBatch, position, length, 0f, Palette.MessageOutline, 3);
+            Primitives.DrawLineAtAngle(spriteBatch, position + new Vector2(0f, 7f), length, 0f, Palette.MessageOutline, 3);
+            Primitives.DrawLineBetween(spriteBatch, position + new Vector2(length + 6, 6f), position + new Vector2(length - 1, 10f), Palette.MessageOutline, 2);
+            Primitives.DrawLineBetween(spriteBatch, position + new Vector2(length - 1, 0f), position + new Vector2(length + 6, 4f), Palette.MessageOutline, 2);
             Primitives.DrawLineBetween(spriteBatch, position + new Vector2(1f, 10f), position + new Vector2(-6f, 6f), Palette.MessageOutline, 2);
             Primitives.DrawLineBetween(spriteBatch, position + new Vector2(-6f, 4f), position + new Vector2(1f, 0f), Palette.MessageOutline, 2);
         }
@@ -91,7 +91,7 @@ namespace App.Screens
             this.DrawFrame(spriteBatch);
             base.DrawPanel(spriteBatch, new Rectangle(this.frame.X + 50, 50, this.frame.Width - 100, 100), true);
             base.DrawPanel(spriteBatch, new Rectangle(this.frame.X + 50, 389, this.frame.Width - 100, 60), true);
-            this.DrawDoubleArrow(spriteBatch, new Vector2((float)(this.frame.X + 41), (float)(this.frame.Y + 206)), 418);
+            this.DrawDoubleArrow(spriteBatch, new Vector2(this.frame.X + 41, this.frame.Y + 206), 418);
 
             TextRenderer.SetLineSpacing(FontSet.FontSize.Large, 27);
 

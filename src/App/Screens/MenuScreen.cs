@@ -54,7 +54,7 @@ namespace App.Screens
       menu[MenuId.Keyboard2] = new KeyboardP2Menu(engine, this);
       menu[MenuId.Gamepad]   = new MoveControlsMenu(engine, this);
 
-      hint = new TextLabel("", new Point(475, StartPosition.Y + 198 - 1), new Point(WindowManager.Width - (WindowManager.Width - (StartPosition.X + 138)) - 475, 71));
+      hint = new TextLabel("", new Point(475, StartPosition.Y + 198 - 1), new Point(WindowManager.Width - (WindowManager.Width - (StartPosition.X + MenuItem.Width)) - 475, 71));
 
       delay = new Timer(Program.FPS / 5, null);
 
@@ -103,7 +103,7 @@ namespace App.Screens
     {
       menu[MenuId.Video].GetItem<CheckBoxItem>(MenuLabel.Fullscreen).SetChecked(SettingsManager.Fullscreen);
 
-      menu[MenuId.Sound].GetItem<SliderItem>(MenuLabel.Volume).SetValue((int)SettingsManager.VolumePercent);
+      menu[MenuId.Sound].GetItem<SliderItem>(MenuLabel.Volume).SetValue(SettingsManager.VolumePercent);
 
       menu[MenuId.Sound].GetItem<ChoiceItem>(MenuLabel.Music).SetSelectedIndex((int)SettingsManager.Music);
 
