@@ -9,7 +9,7 @@ namespace Game
 			hitbox = new Microsoft.Xna.Framework.Rectangle(0, Tile.Size / 2 - 1, Tile.Size, 8);
 		}
 
-		public virtual void Hit(Microsoft.Xna.Framework.PlayerIndex caller, Entity below, int holdSpeed)
+		public virtual void Hit(Microsoft.Xna.Framework.PlayerIndex player, Entity other, int x)
 		{
 
 		}

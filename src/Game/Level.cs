@@ -77,10 +77,10 @@ namespace Game {
             this.burgerData = new List<bool>();
             this.LoadLevel(state);
             if (state.GetPlayer(PlayerIndex.One).IsDead()) {
-                this.player1.Respawn();
+                this.player1.TakeOutOfPlay();
             }
             if (state.GetPlayer(PlayerIndex.Two).IsDead()) {
-                this.player2.Respawn();
+                this.player2.TakeOutOfPlay();
             }
             this.bell?.MeasureRope(this, state.RoundsLeft);
             this.enemySpawn = new Timer((Program.FPS * (RandomSource.NextIntInRange(15, 32) / 10f)), new Action(SpawnNext));

@@ -22,14 +22,14 @@ namespace App.Screens
 			score = 1000;
 		}
 
-		public override int HandleBump(GameplayScreen screen, PlayerIndex by, int holdSpeed)
+		public override int HandleBump(GameplayScreen screen, PlayerIndex by, int x)
 		{
 			if (red || state == bumped)
 			{
 				if (!bumpDelay.IsRunning)
 					red = false;
 
-				return base.HandleBump(screen, by, holdSpeed);
+				return base.HandleBump(screen, by, x);
 			}
 			else
 			{
@@ -40,7 +40,7 @@ namespace App.Screens
 
 					bumped.Land(this, false, true);
 					speed = speedLimit / 3;
-					Slide(holdSpeed);
+					Slide(x);
 				}
 			}
 
@@ -473,17 +473,17 @@ namespace App.Screens
 			state.Enter(this);
 		}
 
-		protected void Slide(int holdSpeed)
+		protected void Slide(int x)
 		{
 			speed = Math.Min(Math.Abs(speed) * 3, speedLimit * 2);
 
-			if (holdSpeed + 10 > Center.X)
+			if (x + 10 > Center.X)
 				speed *= -1;
-			else if (holdSpeed + Tile.Size - 10 > Center.X)
+			else if (x + Tile.Size - 10 > Center.X)
 				speed = 0;
 		}
 
-		public virtual int HandleBump(GameplayScreen screen, PlayerIndex by, int holdSpeed)
+		public virtual int HandleBump(GameplayScreen screen, PlayerIndex by, int x)
 		{
 			if (!bumpDelay.IsRunning)
 			{
@@ -491,7 +491,7 @@ namespace App.Screens
 
 				if (state == walk || state == fall)
 				{
-					Slide(holdSpeed);
+					Slide(x);
 					SetState(bumped);
 
 					return 10;

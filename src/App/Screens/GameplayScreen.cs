@@ -212,7 +212,7 @@ namespace App.Screens
         Session.AwardScore(amount, index);
     }
 
-    public void HandleBump(Hero hero)
+    public void HandleDeath(Hero hero)
     {
       if (Session.IsGameOver)
       {
@@ -226,7 +226,7 @@ namespace App.Screens
         Session.GetPlayer(hero.PlayerIndex).LoseLife(false);
 
         if (Session.GetPlayer(hero.PlayerIndex).IsDead())
-          hero.Respawn();
+          hero.TakeOutOfPlay();
         else
         {
           hero.ResetToFall();

@@ -4,7 +4,7 @@
  * the hero's speed, gravity, texture and hitbox, and call private helpers for input, movement,
  * wall and ceiling checks and enemy contact. Falling handles head bumps: when the hitbox meets
  * supports, the tiles or bell above are hit and a short bump period begins. Once the win state is
- * set nothing replaces it, and a null state marks a hero that Respawn took out of play.
+ * set nothing replaces it, and a null state marks a hero that TakeOutOfPlay took out of play.
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -68,7 +68,7 @@ namespace App.Screens
 		int bumpEffect;
 
 		/// <summary>
-		/// The null state set by Respawn also counts as dead.
+		/// The null state set by TakeOutOfPlay also counts as dead.
 		/// </summary>
 		public bool IsDead { get { return this.state == this.dead || this.state == null; } }
 
@@ -112,7 +112,7 @@ namespace App.Screens
 		/// Takes the hero out of play. It parks the hero one tile left of the origin, clears the
 		/// state so IsDead holds and no state updates run, and disables the entity.
 		/// </summary>
-		public void Respawn()
+		public void TakeOutOfPlay()
 		{
 			ResetToFall();
 			this.position = new Vector2(-Tile.Size, 0);
@@ -180,7 +180,7 @@ namespace App.Screens
 			SetState(fall);
 		}
 
-		void Break()
+		void Hop()
 		{
 			// Sets a small upward velocity and applies it at once; the win dance calls this each
 			// frame the hero stands on a floor.
@@ -291,7 +291,7 @@ namespace App.Screens
 		/// <summary>
 		/// Launches the hero with a sideways speed taken from its facing, then flies it under
 		/// gravity with wrap-around. When it leaves the screen anywhere but above the top, the
-		/// screen's HandleBump takes over.
+		/// screen's HandleDeath takes over.
 		/// </summary>
 		private class DeathState : HeroState
 		{
@@ -321,7 +321,7 @@ namespace App.Screens
 				hero.position.Y += hero.gravity;
 
 				if (!hero.IsOnScreen && Level.RenderPos.Y + hero.position.Y + hero.hitbox.Height > 0)
-					screen.HandleBump(hero);
+					screen.HandleDeath(hero);
 			}
 		}
 
@@ -570,11 +570,11 @@ namespace App.Screens
 
 				hero.WrapAround();
 
-				// On a floor the hero hops through Break. In the air gravity applies, and the hero
+				// On a floor the hero hops. In the air gravity applies, and the hero
 				// snaps to the floor on landing.
 				if (hero.HitFloor(screen))
 				{
-					hero.Break();
+					hero.Hop();
 				}
 				else
 				{

@@ -285,7 +285,7 @@ namespace App.Screens
     public void OnPasscodeEntered()
     {
       if (popup is PasscodePanel)
-        level = (popup as PasscodePanel).CurrentStep();
+        level = (popup as PasscodePanel).SelectedLevel();
       else
         level = 1;
 

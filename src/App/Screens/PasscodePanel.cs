@@ -15,15 +15,15 @@ namespace App.Screens
 		private int input;
 		private int[] digits;
 		private Timer closeDelay;
-		private int action
+		private int level
 		{
 			get;
 			set;
 		}
 
-		public int CurrentStep()
+		public int SelectedLevel()
 		{
-			return action;
+			return level;
 		}
 
 		public PasscodePanel(MenuLabel name, Action onSelected)
@@ -33,7 +33,7 @@ namespace App.Screens
 			this.onSelected = onSelected;
 			input = 1;
 			digits = new int[] {-1, -1, -1, -1};
-			action = 1;
+			level = 1;
 		}
 		
 		public override void Update()
@@ -45,11 +45,11 @@ namespace App.Screens
 				int code = digits[0]*1000+digits[1]*100+digits[2]*10+digits[3];
 				if(code == ValidPasscode1)
 				{
-					action = 5;
+					level = 5;
 				}
 				if(code == ValidPasscode2)
 				{
-					action = 10;
+					level = 10;
 				}
 			}
 			if(closeDelay != null)
@@ -57,7 +57,7 @@ namespace App.Screens
 				closeDelay.Tick();
 				if(!closeDelay.IsRunning)
 				{
-					if(action > 1) //not invalid
+					if(level > 1) //not invalid
 					{
 						onSelected.Invoke();
 					}
@@ -150,7 +150,7 @@ namespace App.Screens
 			
 			if(closeDelay != null)
 			{
-				TextRenderer.DrawWrappedText(output, FontSet.FontSize.Big, (action > 1 ? "Valid Passcode" : "Invalid Passcode"), new Vector2(frame.X+frame.Width/2, frame.Y+134), Alignment.TopCenter, Palette.HighlightPressedFill, null, null, null, null, 0);
+				TextRenderer.DrawWrappedText(output, FontSet.FontSize.Big, (level > 1 ? "Valid Passcode" : "Invalid Passcode"), new Vector2(frame.X+frame.Width/2, frame.Y+134), Alignment.TopCenter, Palette.HighlightPressedFill, null, null, null, null, 0);
 			}
 			TextRenderer.DrawWrappedText(output, FontSet.FontSize.Big, "Use the remote to enter a\ncode using 0-9, or press\nBACK UP to exit the popup.", new Vector2(frame.X+19, frame.Y+frame.Height-75), Alignment.TopLeft, Palette.MessageText, null, null, null, null, 0);
 			
